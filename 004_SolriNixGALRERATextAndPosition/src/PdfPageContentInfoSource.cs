@@ -1,0 +1,7 @@
+namespace SolriNix.GALRERA.TextAndPosition;
+
+public enum PdfPageContentInfoSource
+{
+	PDF,
+	OCR
+}

@@ -1,0 +1,9 @@
+namespace SolriNix.GALRERA.TextAndPosition;
+
+public enum WordNeighborDirection
+{
+	Right,
+	Down,
+	Left,
+	Up
+}

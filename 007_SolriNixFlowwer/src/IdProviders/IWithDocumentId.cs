@@ -1,0 +1,8 @@
+using SolriNix.Flowwer.GuardedKeys;
+
+namespace SolriNix.Flowwer.IdProviders;
+
+public interface IWithDocumentId
+{
+    public DocumentId DocumentId { get; }
+}

@@ -1,0 +1,17 @@
+namespace SolriNix.Flowwer.SDK;
+
+/// <summary>
+/// The placement of a custom field in the UI.
+/// </summary>
+public enum VerticalPlacement
+{
+	/// <summary>
+	/// In the upper part of the editable fields.
+	/// </summary>
+	Top = 0,
+
+	/// <summary>
+	/// In the lower part of the editable fields.
+	/// </summary>
+	Bottom = 1
+}

@@ -1,0 +1,44 @@
+namespace SolriNix.Flowwer.ConsoleApp.Options
+{
+    using CommandLine;
+    using CommandLine.Text;
+    using SolriNix.Flowwer.Enums;
+
+    /// <summary>
+    /// Download verb with extra filters for status, company and state tracking on top of the base
+    /// options.
+    /// </summary>
+    [Verb("downloadextended", HelpText = nameof(OptionsResources.VerbDownloadExtended), ResourceType = typeof(OptionsResources))]
+    public class DownloadDocumentsExtendedOption : DownloadDocumentsOptionBase
+    {
+        [Usage]
+        public static IEnumerable<Example> Examples
+        {
+            get
+            {
+                var unParserSettings = new UnParserSettings()
+                {
+                    PreferShortName = true,
+                };
+                // The appended example is built from DownloadDocumentsOption, so it prints the
+                // "download" verb and none of this verb's own options.
+                return BuildBaseExamples().Append(new Example("Download approved documents from tenant 'beispielfirma' to directory 'c:\\downloads' using username+password", unParserSettings, new DownloadDocumentsOption() { Tenant = ExampleTenant, OutputDir = @"c:\downloads", Username = ExampleUsername, Password = ExamplePassword, SetProcessed = false }));
+            }
+        }
+
+        /// <summary>
+        /// ANY is the default, so no status filter applies unless one is given.
+        /// </summary>
+        [Option("docstatus", Required = false, MetaValue = "FlowwerStatus", Default = FlowwerStatus.ANY, HelpText = "Filter based on the documents status (Approved/Processed)")]
+        public FlowwerStatus DocumentStatus { get; set; }
+
+        /// <summary>
+        /// Ignored when a flow id is also given.
+        /// </summary>
+        [Option("companyid", Required = false, MetaValue = "Number", HelpText = "Only documents of the corresponding company (overridden by flowwid)")]
+        public int? CompanyId { get; set; }
+
+        [Option("nostatetracking", Required = false, MetaValue = "Bool", HelpText = "Do not track downloads using FLOWWER-StateTag")]
+        public bool NoStateTracking { get; set; }
+    }
+}
