@@ -12,4 +12,6 @@ public enum PaymentState
 	Paid = 4,
 	DoneWithoutPayment = 5,
 	ToBePaidExternal = 6,
+	SentPaymentReminder = 7,
+	Open = 8,
 }

@@ -237,9 +237,9 @@ public static partial class RangeInfo
         var last = startingNumber;
         foreach (var range in ranges)
         {
-            // A range that starts right after the previous Stop leaves no gap. Ranges are expected
-            // in ascending order without overlap.
-            if (range.Start != last.GetSuccessor())
+            // A range that starts right after the previous Stop, or at or below it, leaves no gap.
+            // Ranges are expected in ascending order without overlap.
+            if (range.Start > last.GetSuccessor())
             {
                 // The object initializer uses the parameterless constructor, so the Stop >= Start
                 // check does not run for this gap range.

@@ -16,10 +16,10 @@ public static class NormalizedInvoiceDemoBuilder {
                 DueDate = new DateTime(2020, 4, 1)
             },
             PaymentMeans = NormalizedPaymentMeans.CreateSingle(
-                paymentReferenceData: "Testverwendungszweck",
-                sepaIban: "IBAN", 
-                sepaAccountNameAnBIC: "Bank- bzw. Kontoname",
-                sepaBIC:"BIC"),
+                paymentId: "Testverwendungszweck",
+                payeeFinancialAccountId: "IBAN", 
+                payeeFinancialAccountName: "Bank- bzw. Kontoname",
+                payeeFinancialAccountCode:"BIC"),
             Supplier = new NormalizedInvoiceParty {
                 Id = "12345",
                 Name = "SolriNix GmbH",

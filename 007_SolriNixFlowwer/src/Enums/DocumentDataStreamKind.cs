@@ -28,4 +28,12 @@ public enum DocumentDataStreamKind
     ///  internal attachment for e.g. Serial number identification or specialized return or extracted information
     /// </summary>
     InternalAttachment = 3,
+    /// <summary>
+    /// the current version of an attachment added by a user
+    /// </summary>
+    CurrentAttachment = 4,
+    /// <summary>
+    /// the original version of an attachment added by a user
+    /// </summary>
+    OriginalAttachment = 5,
 }

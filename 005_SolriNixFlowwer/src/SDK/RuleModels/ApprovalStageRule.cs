@@ -158,7 +158,7 @@ namespace SolriNix.Flowwer.SDK.RuleModels
             (RequiredSigners > 0 || UseDynamicRequiredSigners) &&
             (Signers.Any() || InheritedTeamId is not null);
 
-        public bool HasNominees => Signers.Any(signer => signer.NotificationMode == NotificationMode.Nominee);
+        public bool HasNominees => Signers.Any(signer => signer.NotificationMode == NotificationMode.ToBeNominatedInPreviousStage);
 
         public bool CanAnyInheritApproval => Signers.Any(signer => signer.CanInheritApproval);
 

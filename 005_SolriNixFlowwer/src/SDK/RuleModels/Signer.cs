@@ -10,7 +10,7 @@ namespace SolriNix.Flowwer.SDK.RuleModels;
 public class Signer : UserKey, IReadOnlySigner
 {
     [DataMember]
-    public NotificationMode NotificationMode { get; set; } = NotificationMode.Notify;
+    public NotificationMode NotificationMode { get; set; } = NotificationMode.Always;
 
     public Signer()
     {

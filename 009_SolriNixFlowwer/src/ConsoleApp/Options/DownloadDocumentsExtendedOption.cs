@@ -29,7 +29,7 @@ namespace SolriNix.Flowwer.ConsoleApp.Options
         /// <summary>
         /// ANY is the default, so no status filter applies unless one is given.
         /// </summary>
-        [Option("docstatus", Required = false, MetaValue = "FlowwerStatus", Default = FlowwerStatus.ANY, HelpText = "Filter based on the documents status (Approved/Processed)")]
+        [Option("docstatus", Required = false, MetaValue = "FlowwerStatus", Default = FlowwerStatus.Any, HelpText = "Filter based on the documents status (Approved/Processed)")]
         public FlowwerStatus DocumentStatus { get; set; }
 
         /// <summary>

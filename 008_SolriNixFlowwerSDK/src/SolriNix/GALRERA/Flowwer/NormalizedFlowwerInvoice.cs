@@ -410,7 +410,7 @@ namespace SolriNix.GALRERA.Flowwer
             // 修訂號（version number）
             public int Revision { get; set; }
 
-            public RuleModels.UserKey Editor { get; set; }
+            public SolriNix.Flowwer.SDK.RuleModels.UserKey Editor { get; set; }
 
             public string DatevDocumentType { get; set; }
 
@@ -547,7 +547,7 @@ namespace SolriNix.GALRERA.Flowwer
 
             public sealed class CustomFieldsData
             {
-                public Dictionary<int, List<CustomFieldModels.TextCustomFieldEntry>> Values { get; init; }
+                public Dictionary<int, List<SolriNix.Flowwer.SDK.CustomFieldModels.TextCustomFieldEntry>> Values { get; init; }
             }
         }
 
