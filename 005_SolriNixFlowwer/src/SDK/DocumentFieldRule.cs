@@ -145,12 +145,12 @@ namespace SolriNix.Flowwer.SDK
     {
       return field switch
       {
-        nameof(DocumentInfo.RemittanceInformation) => DocumentFieldVisibility.Toggleable,
+        nameof(DocumentField.RemittanceInformation) => DocumentFieldVisibility.Toggleable,
         nameof(DocumentField.SupplierName) => DocumentFieldVisibility.Toggleable,
         nameof(DocumentField.SupplierVATId) => DocumentFieldVisibility.Toggleable,
         nameof(DocumentField.SupplierFC) => DocumentFieldVisibility.Toggleable,
-        nameof(DocumentBankAccount.Iban) => DocumentFieldVisibility.Toggleable,
-        nameof(DocumentBankAccount.Bic) => DocumentFieldVisibility.Toggleable,
+        nameof(DocumentField.Iban) => DocumentFieldVisibility.Toggleable,
+        nameof(DocumentField.Bic) => DocumentFieldVisibility.Toggleable,
         _ => DocumentFieldVisibility.Presented
       };
     }

@@ -83,7 +83,7 @@ public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
     
     // The old name is rewritten on the stored rule itself, so later reads see the new name.
     if (rule?.Field == "DatevDocumentType")
-      rule.Field = nameof(DocumentInfo.DocumentType);
+      rule.Field = nameof(DocumentField.DocumentType);
 
     return rule;
   }
@@ -137,8 +137,8 @@ public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
   
   protected void SetDivergingFactoryDefaultRulesIfNotPresent()
   {
-    if (!RulesDict.ContainsKey(nameof(DocumentInfo.RemittanceInformation)))
-      RulesDict.Add(nameof(DocumentInfo.RemittanceInformation), new DocumentFieldRule(DocumentField.RemittanceInformation));
+    if (!RulesDict.ContainsKey(nameof(DocumentField.RemittanceInformation)))
+      RulesDict.Add(nameof(DocumentField.RemittanceInformation), new DocumentFieldRule(DocumentField.RemittanceInformation));
 
     if (!RulesDict.ContainsKey(nameof(DocumentField.SupplierName)))
       RulesDict.Add(nameof(DocumentField.SupplierName), new DocumentFieldRule(DocumentField.SupplierName));
@@ -149,11 +149,11 @@ public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
     if (!RulesDict.ContainsKey(nameof(DocumentField.SupplierFC)))
       RulesDict.Add(nameof(DocumentField.SupplierFC), new DocumentFieldRule(DocumentField.SupplierFC));
 
-    if (!RulesDict.ContainsKey(nameof(DocumentBankAccount.Iban)))
-      RulesDict.Add(nameof(DocumentBankAccount.Iban), new DocumentFieldRule(DocumentField.Iban));
+    if (!RulesDict.ContainsKey(nameof(DocumentField.Iban)))
+      RulesDict.Add(nameof(DocumentField.Iban), new DocumentFieldRule(DocumentField.Iban));
 
-    if (!RulesDict.ContainsKey(nameof(DocumentBankAccount.Bic)))
-      RulesDict.Add(nameof(DocumentBankAccount.Bic), new DocumentFieldRule(DocumentField.Bic));
+    if (!RulesDict.ContainsKey(nameof(DocumentField.Bic)))
+      RulesDict.Add(nameof(DocumentField.Bic), new DocumentFieldRule(DocumentField.Bic));
   }
 
   protected void SetAllRulesV2(IEnumerable<DocumentFieldRule> allRules)
@@ -163,7 +163,7 @@ public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
     // clear already done is not undone.
     foreach (DocumentFieldRule rule in allRules)
     {
-      if (rule.Field != nameof(DocumentInfo.DocumentType))
+      if (rule.Field != nameof(DocumentField.DocumentType))
         RulesDictV2.Add(rule.Field, rule);
     }
   }
@@ -174,7 +174,7 @@ public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
     
     foreach (var field in allRules)
     {
-      if(field.Field != nameof(DocumentInfo.DocumentType))
+      if(field.Field != nameof(DocumentField.DocumentType))
         RulesDict.Add(field.Field, field);
     }
 

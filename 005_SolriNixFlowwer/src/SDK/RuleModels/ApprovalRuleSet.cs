@@ -103,7 +103,7 @@ namespace SolriNix.Flowwer.SDK.RuleModels
         /// <summary>
         /// Serialized as StageRules, in dictionary order.
         /// </summary>
-        [DataMember(Name = nameof(StageRules))]
+        [DataMember(Name = "StageRules")]
         private ApprovalStageRule[] SerializedStageRules
         {
             get => internalDict.Values.ToArray();

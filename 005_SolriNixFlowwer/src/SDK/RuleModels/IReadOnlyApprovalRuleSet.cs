@@ -13,7 +13,15 @@ namespace SolriNix.Flowwer.SDK.RuleModels
         IReadOnlyCollection<IReadOnlyApprovalStageRule> AllRules { get; }
         IReadOnlyCollection<IReadOnlyUserKey> Supervisors { get; }
         IEnumerable<IEnumerable<IReadOnlyUserKey>> EnumerateExclusiveUserGroups();
+        /// <summary>
+        /// With throwForInvalid false, an invalid stage does not throw; what is returned then
+        /// depends on the implementation.
+        /// </summary>
         IReadOnlyApprovalStageRule this[FlowwerStatus stage, bool throwForInvalid = false] { get; }
+        /// <summary>
+        /// A method rather than a property, so read it at each use, not once.
+        /// </summary>
+        bool GetIsSealed();
     }
 
     public interface IReadOnlyApprovalStageRule
@@ -41,6 +49,9 @@ namespace SolriNix.Flowwer.SDK.RuleModels
         bool CanAnyInheritApproval { get; }
     }
 
+    /// <summary>
+    /// A user key extended with per-signer notification and stage behaviour.
+    /// </summary>
     public interface IReadOnlySigner : IReadOnlyUserKey
     {
         NotificationMode NotificationMode { get; }

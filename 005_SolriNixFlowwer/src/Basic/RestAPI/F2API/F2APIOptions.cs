@@ -1,5 +1,3 @@
-using SolriNix.GALRERA.DataTransfer;
-
 namespace SolriNix.Flowwer.Basic.RestAPI.F2API;
 
 public class F2APIOptions
