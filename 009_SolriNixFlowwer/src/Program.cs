@@ -11,6 +11,7 @@ using Serilog.Core;
 using Serilog.Events;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
+using Worker = SolriNix.Flowwer.ConsoleApp.Worker;
 
 namespace SolriNix.Flowwer;
 

@@ -90,7 +90,7 @@ namespace SolriNix.Flowwer.ConsoleApp
                             logger.LogInformation("[Verbose] Option-Dump: {@DownloadDocumentsExtendedOption}", parsedValue);
                         }
                         // Just a simple additional test/fun-action...
-                        var pingTarget = F2ApiClientFactory.BuildBaseUri(flowwerCliOptionsBase.Tenant, flowwerApiOptions, disableLocalLogging: false, disableErrorLogging: true);
+                        var pingTarget = F2ApiClientFactory.BuildBaseUri(flowwerCliOptionsBase.Tenant, flowwerApiOptions, makePingable: true);
                         // A failed ping only logs a warning and never stops the command, because
                         // the tenant API may still be reachable when ICMP is blocked.
                         try

@@ -53,6 +53,13 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
                 .WithParsed(options => { })
                 .WithNotParsed(errs =>
                 {
+                    // "help <verb>" shows that verb's options, as "<verb> --help" does.
+                    if (errs.OfType<HelpVerbRequestedError>().FirstOrDefault() is { Matched: true } helpVerb)
+                    {
+                        var verbHelpResult = parser.ParseArguments(new[] { helpVerb.Verb, "--help" }, helpVerb.Type);
+                        verbHelpResult.WithNotParsed(verbErrs => DisplayHelp(verbHelpResult, verbErrs));
+                        return;
+                    }
                     DisplayHelp(parserResult, errs);
                 });
         }
@@ -80,7 +87,9 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
                         // both the error and the usage.
                         return HelpText.DefaultParsingErrorsHandler(result, autoBuiltHelpText);
                     },
-                    example => example);
+                    example => example,
+                    // Without a chosen verb, the help lists the verbs.
+                    verbsIndex: errs.Any(e => e is NoVerbSelectedError or BadVerbSelectedError or HelpVerbRequestedError));
             }
             Console.WriteLine(helpText);
         }

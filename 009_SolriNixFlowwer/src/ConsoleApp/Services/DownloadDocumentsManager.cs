@@ -128,7 +128,7 @@ public class DownloadDocumentsManager : ServiceBase
 
                 var targetState = new DocumentTargetState(
                     tagAndState,
-                    FlowwerStatus: option.DocumentStatus);
+                    status: option.DocumentStatus);
 
                 if (option.FlowwId != null)
                 {
