@@ -122,7 +122,7 @@ namespace SolriNix.FlurlExtensions
                 }
                 catch (FlurlHttpException ex) when (ex.IsOfflineStatus(out var status))
                 {
-                    if (retries++ > maxRetries)
+                    if (++retries > maxRetries)
                     {
                         throw;
                     }

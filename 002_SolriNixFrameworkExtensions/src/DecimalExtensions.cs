@@ -31,8 +31,8 @@ public static class DecimalExtensions
 	public static void SetScale(ref decimal value, int scale, bool skipRounding = false)
 	{
 		ArgumentOutOfRangeException.ThrowIfLessThan(scale, 0);
-		// Negative scales throw.
-		ArgumentOutOfRangeException.ThrowIfGreaterThan(scale, mods.Length);
+		// Negative scales throw, and so do scales above the 28 a decimal can hold.
+		ArgumentOutOfRangeException.ThrowIfGreaterThan(scale, mods.Length - 1);
 		if (value.Scale == scale) // already fits?
 			return;
 
