@@ -27,7 +27,7 @@ public static class PdfPageContentInfoExtensions
         float wordMidX = (word.Right() - word.Left()) / 2 + word.Left();
         var wordsOnSameColumn = self.AllWordsOnEntirePage
             .Where(w => wordMidX >= w.Left() && wordMidX <= w.Right())
-            .OrderByDescending(w => w.Top())
+            .OrderBy(w => w.Top())
             .ToList();
         var jMid = wordsOnSameColumn.IndexOf(word);
         WordWithPosition? u = jMid < 1 ? null : wordsOnSameColumn[jMid - 1];
