@@ -40,37 +40,48 @@ public static class StandInServer
 
         api.MapGet("/users", (HttpContext context) => Json(context.Items[nameof(CurrentFlowwerUserInfo)]));
 
+        api.MapGet("/users/users", () => Json(store.GetUsers()));
+
+        api.MapGet("/tenant/tenantname", () => Json(store.TenantName));
+
+        // The tenant answers, so it is available.
+        api.MapGet("/tenant/info", () => Json(true));
+
+        api.MapGet("/tenant/serverinfo", (HttpContext context) => Json(new ServerInfo
+        {
+            Self = (CurrentFlowwerUserInfo)context.Items[nameof(CurrentFlowwerUserInfo)]!,
+            Site = new SiteInformation { ClientName = store.TenantName, TimezoneId = "Europe/Berlin", StatusMailSchedule = [] },
+            Theme = new ThemeInfo(),
+        }));
+
+        api.MapGet("/companies/activeflows", () => Json(store.GetCompaniesWithActiveFlows()));
+
         api.MapGet("/flowws/{id:int}", (int id) => store.GetFlow(id) is { } flow ? Json(flow) : Results.NotFound());
 
         api.MapGet("/documents/approved", (int? flowwid) =>
-            Json(store.Query(d => d.Info.CurrentStage == FlowwerStatus.Approved && (flowwid is null || d.Info.Flow?.FlowId == flowwid))));
+            Json(store.Query(d => !d.Deleted && d.Info.CurrentStage == FlowwerStatus.Approved && (flowwid is null || d.Info.Flow?.FlowId == flowwid))));
 
         api.MapPost("/documents/bytargetstate", async (HttpRequest request) =>
         {
             var state = await ReadJsonAsync<DocumentTargetState>(request);
-            return Json(store.Query(d => Matches(d, state)));
+            return Json(store.Query(d => !d.Deleted && Matches(d, state)));
         });
 
-        api.MapPatch("/documents/targetstate", async (HttpRequest request) =>
-        {
-            var patch = await ReadJsonAsync<DocumentTargetStatePatch>(request);
-            return store.Change(patch.DocumentId, d =>
-            {
-                if (patch.Enabled ? d.Tags.Add(patch.Tag) : d.Tags.Remove(patch.Tag))
-                    d.Log.Add($"{DateTime.UtcNow:O} tag '{patch.Tag}' {(patch.Enabled ? "set" : "cleared")}");
-            }) ? Results.Ok() : Results.NotFound();
-        });
+        api.MapPatch("/documents/targetstate", async (HttpRequest request) => ApplyTargetState(store, await ReadJsonAsync<DocumentTargetStatePatch>(request)));
+
+        api.MapPost("/specializeddocument/toggletargetstate", async (HttpRequest request) => ApplyTargetState(store, await ReadJsonAsync<DocumentTargetStatePatch>(request)));
 
         api.MapPatch("/documents/processed", async (HttpRequest request) =>
         {
             var info = await ReadJsonAsync<DocumentProcessedInfo>(request);
-            return store.Change(info.DocumentId, d =>
+            return store.Apply(info.DocumentId, d =>
             {
-                d.Info.CurrentStage = FlowwerStatus.Processed;
-                d.Info.StageTimestamp = DateTime.UtcNow;
-                d.Log.Add($"{DateTime.UtcNow:O} processed: {info.JobId}");
-            }) ? Results.Ok() : Results.NotFound();
+                SetStage(d, FlowwerStatus.Processed, $"processed: {info.JobId}");
+                return Results.Ok();
+            });
         });
+
+        DocumentCommands.Map(api, store);
 
         api.MapGet("/download/{id:long}/combifile", (long id, bool? withLogs, bool? withAttachments, string? format, Guid? uniqueId) =>
         {
@@ -123,6 +134,20 @@ public static class StandInServer
         return app;
     }
 
+    private static IResult ApplyTargetState(TenantStore store, DocumentTargetStatePatch patch) => store.Apply(patch.DocumentId, d =>
+    {
+        if (patch.Enabled ? d.Tags.Add(patch.Tag) : d.Tags.Remove(patch.Tag))
+            d.Log.Add($"{DateTime.UtcNow:O} tag '{patch.Tag}' {(patch.Enabled ? "set" : "cleared")}");
+        return Results.Ok();
+    });
+
+    internal static void SetStage(StoredDocument document, FlowwerStatus stage, string why)
+    {
+        document.Info.CurrentStage = stage;
+        document.Info.StageTimestamp = DateTime.UtcNow;
+        document.Log.Add($"{DateTime.UtcNow:O} {stage}: {why}");
+    }
+
     /// <summary>Tag states must all hold; Any, or no status at all, means any status.</summary>
     private static bool Matches(StoredDocument document, DocumentTargetState state)
         => (state.TagStates ?? []).All(t => document.Tags.Contains(t.tag) == t.value)
@@ -131,9 +156,9 @@ public static class StandInServer
            && (state.CompanyId is null || document.Info.Company?.CompanyId == state.CompanyId);
 
     /// <summary>The client speaks Newtonsoft JSON with the DataContract names, so the stand-in does too.</summary>
-    private static IResult Json(object? value) => Results.Content(JsonConvert.SerializeObject(value), "application/json");
+    internal static IResult Json(object? value) => Results.Content(JsonConvert.SerializeObject(value), "application/json");
 
-    private static async Task<T> ReadJsonAsync<T>(HttpRequest request)
+    internal static async Task<T> ReadJsonAsync<T>(HttpRequest request)
     {
         using var reader = new StreamReader(request.Body);
         return JsonConvert.DeserializeObject<T>(await reader.ReadToEndAsync())!;

@@ -9,13 +9,14 @@ namespace F2ServerStandIn;
 /// <summary>The starting state of the tenant as the data file holds it.</summary>
 public class TenantSeed
 {
+    public string TenantName { get; set; } = "tenant";
     public List<SeedUser> Users { get; set; } = [];
     public List<SeedCompany> Companies { get; set; } = [];
     public List<SeedFlow> Flows { get; set; } = [];
     public List<SeedDocument> Documents { get; set; } = [];
 }
 
-public record SeedUser(string UserName, string Password, string ApiToken, string DisplayName);
+public record SeedUser(string UserName, string Password, string ApiToken, string DisplayName, Guid? UserGuid = null);
 
 public record SeedCompany(int CompanyId, string Name);
 
@@ -30,6 +31,9 @@ public class StoredDocument
     public string? FilePath { get; set; }
     public HashSet<string> Tags { get; } = new(StringComparer.OrdinalIgnoreCase);
     public List<string> Log { get; } = [];
+    public bool Deleted { get; set; }
+    public string? Comment { get; set; }
+    public List<string> UserComments { get; } = [];
 }
 
 /// <summary>Users, companies, flows and documents of one tenant; every access is locked.</summary>
@@ -44,11 +48,14 @@ public class TenantStore
     private readonly string fileFolder;
     private long nextDocumentId = 1;
 
+    public string TenantName { get; }
+
     public TenantStore(string dataFile)
     {
         var seed = JsonConvert.DeserializeObject<TenantSeed>(File.ReadAllText(dataFile)) ?? new TenantSeed();
         fileFolder = Path.GetDirectoryName(Path.GetFullPath(dataFile))!;
-        users = seed.Users;
+        TenantName = seed.TenantName;
+        users = seed.Users.Select(u => u with { UserGuid = u.UserGuid ?? Guid.NewGuid() }).ToList();
         companies = seed.Companies.ToDictionary(c => c.CompanyId, c => new CompanyInfo { CompanyId = c.CompanyId, Name = c.Name });
         flows = seed.Flows.ToDictionary(f => f.FlowId, f => new FlowInfo { FlowId = f.FlowId, CompanyId = f.CompanyId, Name = f.Name, IsEnabled = true });
         foreach (var document in seed.Documents)
@@ -81,13 +88,39 @@ public class TenantStore
         lock (sync)
         {
             var user = users.FirstOrDefault(u => u.ApiToken == token) ?? issuedTokens.GetValueOrDefault(token);
-            return user is null ? null : new CurrentFlowwerUserInfo
-            {
-                UserId = users.IndexOf(user) + 1,
-                DisplayName = user.DisplayName,
-                EmailAddress = user.UserName,
-            };
+            return user is null ? null : ToInfo<CurrentFlowwerUserInfo>(user);
         }
+    }
+
+    public FlowwerUserInfo[] GetUsers()
+    {
+        lock (sync)
+            return users.Select(ToInfo<FlowwerUserInfo>).ToArray();
+    }
+
+    private T ToInfo<T>(SeedUser user) where T : FlowwerUserInfo, new() => new()
+    {
+        UserId = users.IndexOf(user) + 1,
+        UserGuid = user.UserGuid!.Value,
+        LoginName = user.UserName,
+        DisplayName = user.DisplayName,
+        EmailAddress = user.UserName,
+    };
+
+    /// <summary>The companies that have enabled flows, each with those flows.</summary>
+    public CompanyInfo[] GetCompaniesWithActiveFlows()
+    {
+        lock (sync)
+            return companies.Values
+                .Select(c => new CompanyInfo { CompanyId = c.CompanyId, Name = c.Name, ActiveFlows = flows.Values.Where(f => f.CompanyId == c.CompanyId && f.IsEnabled).ToArray() })
+                .Where(c => c.ActiveFlows.Length > 0)
+                .ToArray();
+    }
+
+    public CompanyInfo? GetCompany(int companyId)
+    {
+        lock (sync)
+            return companies.GetValueOrDefault(companyId);
     }
 
     public FlowInfo? GetFlow(int flowId)
@@ -108,17 +141,17 @@ public class TenantStore
             return documents.FirstOrDefault(d => d.Info.DocumentId == documentId);
     }
 
-    /// <summary>Runs a change on a document under the lock; false when the document is unknown.</summary>
-    public bool Change(long documentId, Action<StoredDocument> change)
+    /// <summary>Runs a command on a document under the lock; 404 when the document is unknown.</summary>
+    public IResult Apply(long documentId, Func<StoredDocument, IResult> command)
     {
         lock (sync)
         {
             var document = documents.FirstOrDefault(d => d.Info.DocumentId == documentId);
             if (document is null)
-                return false;
-            change(document);
+                return Results.NotFound();
+            var result = command(document);
             document.Info.LastModificationTimestamp = DateTime.UtcNow;
-            return true;
+            return result;
         }
     }
 
