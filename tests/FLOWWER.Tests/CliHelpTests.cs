@@ -25,7 +25,7 @@ public class CliHelpTests
     [Theory]
     [InlineData(new[] { "--help" }, "downloadextended")]
     [InlineData(new[] { "help", "download" }, "--namingmode")]
-    [InlineData(new[] { "--version" }, "FLOWWER.exe v")]
+    [InlineData(new[] { "--version" }, "FLOWWER.exe v24.1.0-57-g6e91a0c9c")]
     [InlineData(new[] { "status" }, "Required option 't, tenant' is missing.")]
     public async Task HelpVersionAndParseErrorsPrintTextAndExitWithParserError(string[] args, string expected)
     {
@@ -33,5 +33,6 @@ public class CliHelpTests
 
         Assert.Equal(Program.ExitCodeParserError, exitCode);
         Assert.Contains(expected, output);
+        Assert.Contains("Starting FLOWWER (v24.1.0-57-g6e91a0c9c)", output);
     }
 }

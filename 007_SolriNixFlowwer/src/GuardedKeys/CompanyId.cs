@@ -28,10 +28,10 @@ public readonly record struct
     public static implicit operator CompanyId(int companyId) => new(companyId);
 
     /// <summary>
-    /// default here is a null CompanyId?, so a null int? stays null rather than becoming id 0.
+    /// A null int? stays null rather than becoming id 0.
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(companyId))]
-    public static implicit operator CompanyId?(int? companyId) => companyId.HasValue ? new CompanyId(companyId.Value) : default;
+    public static implicit operator CompanyId?(int? companyId) => companyId.HasValue ? new CompanyId(companyId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

@@ -31,7 +31,7 @@ public readonly record struct
     /// A null input maps to a null DataStreamId?, never to an id wrapping 0.
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(dataStreamId))]
-    public static implicit operator DataStreamId?(int? dataStreamId) => dataStreamId.HasValue ? new DataStreamId(dataStreamId.Value) : default;
+    public static implicit operator DataStreamId?(int? dataStreamId) => dataStreamId.HasValue ? new DataStreamId(dataStreamId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

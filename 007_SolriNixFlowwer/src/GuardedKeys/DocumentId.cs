@@ -28,10 +28,10 @@ public readonly record struct
     public static implicit operator DocumentId(long documentId) => new(documentId);
 
     /// <summary>
-    /// A null long? yields null; default of the nullable type is null, not DocumentId(0).
+    /// A null long? yields null, not DocumentId(0).
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(documentId))]
-    public static implicit operator DocumentId?(long? documentId) => documentId.HasValue ? new DocumentId(documentId.Value) : default;
+    public static implicit operator DocumentId?(long? documentId) => documentId.HasValue ? new DocumentId(documentId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

@@ -27,10 +27,10 @@ public readonly record struct
     public static implicit operator EmailId(int emailId) => new(emailId);
 
     /// <summary>
-    /// Null in gives null out; default here is the null nullable, not id 0.
+    /// Null in gives null out, not id 0.
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(emailId))]
-    public static implicit operator EmailId?(int? emailId) => emailId.HasValue ? new EmailId(emailId.Value) : default;
+    public static implicit operator EmailId?(int? emailId) => emailId.HasValue ? new EmailId(emailId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

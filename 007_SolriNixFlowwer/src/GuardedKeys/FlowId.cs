@@ -28,10 +28,10 @@ public readonly record struct
     public static implicit operator FlowId(int flowId) => new(flowId);
 
     /// <summary>
-    /// A missing int? stays missing: default of FlowId? is null.
+    /// A missing int? stays missing: the result is a null FlowId?.
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(flowId))]
-    public static implicit operator FlowId?(int? flowId) => flowId.HasValue ? new FlowId(flowId.Value) : default;
+    public static implicit operator FlowId?(int? flowId) => flowId.HasValue ? new FlowId(flowId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

@@ -32,7 +32,7 @@ public readonly record struct
     /// 0.
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(identityFrameworkId))]
-    public static implicit operator IdentityFrameworkId?(int? identityFrameworkId) => identityFrameworkId.HasValue ? new IdentityFrameworkId(identityFrameworkId.Value) : default;
+    public static implicit operator IdentityFrameworkId?(int? identityFrameworkId) => identityFrameworkId.HasValue ? new IdentityFrameworkId(identityFrameworkId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

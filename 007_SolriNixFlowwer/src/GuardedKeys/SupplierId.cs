@@ -27,10 +27,10 @@ public readonly record struct
     public static implicit operator SupplierId(int supplierId) => new(supplierId);
 
     /// <summary>
-    /// Null stays null: default here is a null SupplierId?, not SupplierId(0).
+    /// Null stays null, not SupplierId(0).
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(supplierId))]
-    public static implicit operator SupplierId?(int? supplierId) => supplierId.HasValue ? new SupplierId(supplierId.Value) : default;
+    public static implicit operator SupplierId?(int? supplierId) => supplierId.HasValue ? new SupplierId(supplierId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }

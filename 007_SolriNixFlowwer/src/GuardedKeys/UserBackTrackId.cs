@@ -31,7 +31,7 @@ public readonly record struct
     /// For a null int? the result is a null UserBackTrackId?, never an id holding 0.
     /// </summary>
     [return: System.Diagnostics.CodeAnalysis.NotNullIfNotNull(nameof(userBackTrackId))]
-    public static implicit operator UserBackTrackId?(int? userBackTrackId) => userBackTrackId.HasValue ? new UserBackTrackId(userBackTrackId.Value) : default;
+    public static implicit operator UserBackTrackId?(int? userBackTrackId) => userBackTrackId.HasValue ? new UserBackTrackId(userBackTrackId.Value) : null;
 
     public override string ToString() => Value.ToString();
 }
