@@ -96,6 +96,9 @@ public class RuleModelTests
         Assert.Throws<NotSupportedException>(() => set.Supervisors.Clear());
         var json = JsonConvert.SerializeObject(set);
         var reloaded = JsonConvert.DeserializeObject<ApprovalRuleSet>(json)!;
+        Assert.Contains("\"StageRules\"", json);
+        Assert.Equal([FlowwerStatus.Stage1, FlowwerStatus.Stage2, FlowwerStatus.Stage3, FlowwerStatus.Stage4, FlowwerStatus.Stage5], reloaded.AllRules.Select(r => r.Stage));
+        Assert.Equal(1, reloaded[FlowwerStatus.Stage2].RequiredSigners);
         Assert.Equal("ann", reloaded[FlowwerStatus.Stage2].Signers.Single().LoginName);
         Assert.Equal("boss", reloaded.Supervisors.Single().LoginName);
     }
