@@ -1,6 +1,6 @@
 namespace SolriNix.FrameworkExtensions.GenericCollections;
 
-/// <summary>Conversions of sequences to arrays and lists that avoid a copy where the sequence already is one.</summary>
+/// <summary>Conversions of sequences to arrays and lists; the TryCast forms avoid a copy where the sequence already is one.</summary>
 public static class CollectionConversionExtensions
 {
     /// <summary>Projects each item into a new array.</summary>
