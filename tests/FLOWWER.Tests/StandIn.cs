@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using F2ServerStandIn;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -31,10 +29,7 @@ public sealed class StandIn : IAsyncDisposable
         foreach (var file in Directory.GetFiles(sample))
             File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
 
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        var port = FlurlExtensionsTests.FreePort();
 
         var app = StandInServer.Create(["--data", Path.Combine(folder, "tenant.json"), "--urls", $"http://localhost:{port}"]);
         await app.StartAsync();
