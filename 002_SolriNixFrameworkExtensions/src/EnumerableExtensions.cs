@@ -292,7 +292,11 @@ public static class EnumerableExtensions {
 				}
 			}
 
-			// empty chunk; allocate the full chunk right away for optimized performance
+			// empty chunk; allocate the full chunk right away for optimized performance; its timeout
+			// counts from here
+			if ( chunk is null ) {
+				sw?.Restart();
+			}
 			chunk ??= new List<T>( chunkSize );
 
 			// add item to chunk

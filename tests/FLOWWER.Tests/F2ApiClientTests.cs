@@ -139,5 +139,10 @@ public class F2ApiClientTests
         Assert.Equal("cli@beispielfirma.eu", serverInfo.Self!.LoginName);
         Assert.Equal(("copy", "Europe/Berlin"), (site.ClientName, site.TimezoneId));
         Assert.Equal(("#000", true, ThemeInfo.DefaultKost2Name), (otherTheme.MainColor, otherTheme.MainColorIsBright, otherTheme.Kost2Name));
+        var calls = 0;
+        var offline = new F2ApiClientFactory(new F2APIOptions { DefaultProtocol = "http://", RetryCount = 1 })
+            .CreateClient("localhost:" + FlurlExtensionsTests.FreePort(), "sample-api-token", "FLOWWER-TESTS", afterCall: _ => calls++);
+        await Assert.ThrowsAsync<FlurlHttpException>(() => offline.GetTenantNameAsync());
+        Assert.Equal(2, calls);
     }
 }

@@ -31,7 +31,7 @@ public abstract class FlagsBase : Dictionary<string, bool?>
         }
 
         // Records the default under the property name so later lookups find it.
-        this.Add(propertyName, defaultValue);
+        this[propertyName] = defaultValue;
         return defaultValue;
     }
 

@@ -250,7 +250,8 @@ public static partial class RangeInfo
                 };
             }
 
-            last = range.Stop;
+            // Ranges that end below the starting number leave it as it is.
+            last = T.Max(last, range.Stop);
         }
     }
 

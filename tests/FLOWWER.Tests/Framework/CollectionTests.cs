@@ -59,6 +59,7 @@ public class CollectionTests
         Assert.Equal(3, ranges[0].Count);
         Assert.Equal([(4, 4), (7, 8)], ranges.GetMissing(1).Select(r => (r.Start, r.Stop)));
         Assert.Equal([(4, 4), (7, 8)], ranges.GetMissing().Select(r => (r.Start, r.Stop)));
+        Assert.Equal([(16, 19)], new[] { 4, 5, 6, 10, 11, 20 }.OrderBy(i => i).CompressToRanges().GetMissing(15).Select(r => (r.Start, r.Stop)));
         Assert.Equal([(1, 2)], new[] { 1, 2, 3, 4, 5 }.OrderBy(i => i).CompressToRanges(2).Take(1).Select(r => (r.Start, r.Stop)));
         Assert.Throws<ArgumentOutOfRangeException>(() => new RangeInfo<int>(5, 4));
     }
@@ -73,12 +74,23 @@ public class CollectionTests
         Assert.Equal([(3L, 3L)], ids.GetMissingIDs(r => (long)r.Id - 1).Select(r => (r.Start, r.Stop)));
     }
 
+    private static IEnumerable<int> PausedBefore(params int[] paused)
+    {
+        for (var i = 1; i <= 7; i++)
+        {
+            if (paused.Contains(i))
+                Thread.Sleep(500);
+            yield return i;
+        }
+    }
+
     [Fact]
     public void ChunksAndPages()
     {
         var groups = new[] { 1, 1, 1, 1, 2, 2, 2, 2, 2, 3, 3, 3 }.GroupBy(i => i);
 
         Assert.Equal([3, 3, 1], Enumerable.Range(1, 7).ToChunks(3).Select(c => c.Count));
+        Assert.Equal([[1, 2], [3, 4, 5], [6, 7]], PausedBefore(3, 6).ToChunks(100, TimeSpan.FromMilliseconds(250)));
         Assert.Equal([[1, 2], [3]], groups.ToChunks(10).Select(c => c.Select(g => g.Key)));
         Assert.Equal(Enumerable.Range(1, 25000), Enumerable.Range(1, 25000).RetrieveAllByOptimizedChunks());
         Assert.Equal([21, 22], Enumerable.Range(1, 22).FilterToPage(10, 3));

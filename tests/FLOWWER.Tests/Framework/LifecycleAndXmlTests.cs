@@ -136,6 +136,7 @@ public class LifecycleAndXmlTests
         Assert.False(flags.Enabled);
         Assert.True(fresh.Enabled);
         Assert.True(fresh["Enabled"]);
+        Assert.True(new Flags { ["Enabled"] = null }.Enabled);
         Assert.Null(fresh.Optional);
         fresh.Optional = false;
         Assert.False(fresh.Optional);

@@ -59,6 +59,11 @@ public class F2ApiClient
 
     public string ApiToken { get; }
 
+    /// <summary>
+    /// Retries of each call while the server is offline: the configured count, else 10.
+    /// </summary>
+    public int Retries => maxRetryCount ?? DefaultRetryCount;
+
     #region methods which use background works on the helper
     /// <summary>
     /// This method must not be used anymore, since the introduction of TargetState-Postback! Use <see cref="ApplyDocumentTargetStateAsync"/> instead.
@@ -69,7 +74,7 @@ public class F2ApiClient
     public Task ToggleDocumentTargetStateAsync( DocumentTargetStatePatch targetStatePatch )
     {
         return BuildRequest("specializeddocument", "toggletargetstate")
-            .WithRetry ( f => f.PostJsonAsync( targetStatePatch ), DefaultRetryCount )
+            .WithRetry ( f => f.PostJsonAsync( targetStatePatch ), Retries )
             .HandleWebApiExceptionsAsync ();
     }
 
@@ -97,7 +102,7 @@ public class F2ApiClient
                                                         // ReSharper disable once AccessToModifiedClosure
                                                         if( flowId.HasValue )
                                                             mp.AddJson("flowwid", flowId );
-                                                    }, cancellation ), DefaultRetryCount )
+                                                    }, cancellation ), Retries )
             .ReceiveJson<DocumentUploadResult>()
             .HandleWebApiExceptionsAsync ();
     }
@@ -150,7 +155,7 @@ public class F2ApiClient
     public Task<string> GetTenantNameAsync( CancellationToken cancellation = default )
     {
         return BuildRequest("tenant","tenantname")
-            .WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+            .WithRetry ( f => f.GetAsync( cancellation ), Retries )
             .ReceiveJson<string>()
             .HandleWebApiExceptionsAsync ();
     }
@@ -165,7 +170,7 @@ public class F2ApiClient
     public Task<bool> GetInfoAsync( CancellationToken cancellation = default )
     {
         return BuildRequest("tenant","info")
-            .WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+            .WithRetry ( f => f.GetAsync( cancellation ), Retries )
             .ReceiveJson<bool>()
             .HandleWebApiExceptionsAsync ();
     }
@@ -199,7 +204,7 @@ public class F2ApiClient
     public async Task<CompanyInfo[]> GetAllCompaniesWithValidFlowsAsync( CancellationToken cancellation = default )
     {
         var result =  await BuildRequest("companies","activeflows")
-                           .WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+                           .WithRetry ( f => f.GetAsync( cancellation ), Retries )
                            .ReceiveJson<CompanyInfo[]>()
                            .HandleWebApiExceptionsAsync ();
 
@@ -217,7 +222,7 @@ public class F2ApiClient
     public Task<CurrentFlowwerUserInfo> GetUserAsync( CancellationToken cancellation = default )
     {
         return BuildRequest("users")
-              .WithRetry ( f => f.GetAsync( cancellation ), maxRetryCount ?? DefaultRetryCount )
+              .WithRetry ( f => f.GetAsync( cancellation ), Retries )
               .ReceiveJson<CurrentFlowwerUserInfo>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -230,7 +235,7 @@ public class F2ApiClient
     public Task<FlowwerUserInfo[]> GetAllUsersAsync( CancellationToken cancellation = default )
     {
         return BuildRequest("users","users")
-              .WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.GetAsync( cancellation ), Retries )
               .ReceiveJson<FlowwerUserInfo[]>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -257,7 +262,7 @@ public class F2ApiClient
         if( uniqueId.HasValue )
             request.SetQueryParam( "uniqueId", uniqueId.Value );
 
-        return request.WithRetry ( f => f.GetAsync( cancellation, HttpCompletionOption.ResponseHeadersRead ), DefaultRetryCount )
+        return request.WithRetry ( f => f.GetAsync( cancellation, HttpCompletionOption.ResponseHeadersRead ), Retries )
                       .HandleWebApiExceptionsAsync ();
     }
 
@@ -312,28 +317,28 @@ public class F2ApiClient
     public Task ChangeDocumentCommentAsync( long documentId, string? newComment, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId, "annotations")
-              .WithRetry ( f => f.PatchJsonAsync( newComment ?? string.Empty, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PatchJsonAsync( newComment ?? string.Empty, cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
     public Task AddDocumentUserCommentAsync( long documentId, string? comment, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId, "annotations")
-              .WithRetry ( f => f.PostJsonAsync( comment, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PostJsonAsync( comment, cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
     public Task ApproveDocumentAsync( long documentId, ApproveDocumentData approveDocumentData, CancellationToken cancellation = default )
     {
         return BuildRequest("documents",documentId,"approve")
-              .WithRetry ( f => f.PostJsonAsync( approveDocumentData, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PostJsonAsync( approveDocumentData, cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
     public Task RejectDocumentAsync( long documentId, string rejectReason, CancellationToken cancellation = default )
     {
         return BuildRequest("documents",documentId,"reject")
-              .WithRetry ( f => f.PostJsonAsync( rejectReason, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PostJsonAsync( rejectReason, cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
@@ -341,14 +346,14 @@ public class F2ApiClient
     {
         return BuildRequest("documents", documentId, "reactivaterejected")
               .SetQueryParam("removeAllSignments", removeAllSignments, NullValueHandling.Ignore)
-              .WithRetry ( f => f.PostJsonAsync( comment, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PostJsonAsync( comment, cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
     public Task DeleteDocumentAsync( long documentId, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId)
-              .WithRetry ( f => f.DeleteAsync( cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.DeleteAsync( cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
@@ -364,14 +369,14 @@ public class F2ApiClient
     public Task DeleteDocumentAsync( long documentId, FlowwerStatus expectedStatus, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId)
-              .WithRetry ( f => f.DeleteAsync( cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.DeleteAsync( cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
 
     public Task<DocumentStatusInfo> GetDocumentStatusAsync( long documentId, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId)
-              .WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.GetAsync( cancellation ), Retries )
               .ReceiveJson<DocumentStatusInfo>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -379,7 +384,7 @@ public class F2ApiClient
     public Task<DocumentStatusInfo> AssignDocumentToApprovalFlowwAsync( long documentId, int flowId, AssignDocumentToApprovalFlowwData data, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId, "assignflow", flowId)
-              .WithRetry ( f => f.PostJsonAsync( data, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PostJsonAsync( data, cancellation ), Retries )
               .ReceiveJson<DocumentStatusInfo>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -389,7 +394,7 @@ public class F2ApiClient
         var request = BuildRequest("documents", documentId)
                      .SetQueryParam("source", source, NullValueHandling.Ignore);
 
-        return request.WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), DefaultRetryCount )
+        return request.WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), Retries )
            .ReceiveJson<bool>()
            .HandleWebApiExceptionsAsync ();
     }
@@ -429,7 +434,7 @@ public class F2ApiClient
     public Task<bool> JsonPatchDocumentAsync( long docmentId, JsonPatchDocument patch, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", docmentId, "jsonpatch" )
-              .WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), Retries )
               .ReceiveJson<bool>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -437,7 +442,7 @@ public class F2ApiClient
     public Task<bool> JsonPatchDocumentAsync<T>( long docmentId, JsonPatchDocument<T> patch, CancellationToken cancellation = default ) where T : class
     {
         return BuildRequest("documents", docmentId, "jsonpatch" )
-              .WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), Retries )
               .ReceiveJson<bool>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -445,7 +450,7 @@ public class F2ApiClient
     public Task<string?> GetFinancialAccountingCommentAsync( long documentId, CancellationToken cancellation = default )
     {
         return BuildRequest("documents", documentId, "accountingcomment")
-              .WithRetry( f => f.GetAsync( cancellation ), DefaultRetryCount )
+              .WithRetry( f => f.GetAsync( cancellation ), Retries )
               .ReceiveString()
               .HandleWebApiExceptionsAsync ();
     }
@@ -463,7 +468,7 @@ public class F2ApiClient
     public Task<StartDocumentApprovalResult> StartDocumentApprovalAsync( long documentId, IReadOnlyCollection<Guid> stage1NomineeGuids, CancellationToken cancellation = default )
     {
         return BuildRequest ( "documents", documentId, "startapproval" )
-              .WithRetry ( f => f.PostJsonAsync( new StartDocumentApprovalData { Stage1NomineeGuids = stage1NomineeGuids }, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PostJsonAsync( new StartDocumentApprovalData { Stage1NomineeGuids = stage1NomineeGuids }, cancellation ), Retries )
               .ReceiveJson<StartDocumentApprovalResult>()
               .HandleWebApiExceptionsAsync ();
     }
@@ -480,7 +485,7 @@ public class F2ApiClient
         var documentProcessedInfo = new DocumentProcessedInfo { DocumentId = documentId, JobId = jobId };
 
         return BuildRequest("documents", "processed")
-              .WithRetry ( f => f.PatchJsonAsync( documentProcessedInfo, cancellation ), DefaultRetryCount )
+              .WithRetry ( f => f.PatchJsonAsync( documentProcessedInfo, cancellation ), Retries )
               .HandleWebApiExceptionsAsync ();
     }
     #endregion
@@ -493,7 +498,7 @@ public class F2ApiClient
     public Task ApplyDocumentTargetStateAsync( DocumentTargetStatePatch targetStatePatch )
     {
         return BuildRequest("documents", "targetstate")
-            .WithRetry ( f => f.PatchJsonAsync( targetStatePatch ), DefaultRetryCount )
+            .WithRetry ( f => f.PatchJsonAsync( targetStatePatch ), Retries )
             .HandleWebApiExceptionsAsync ();
     }
 
@@ -504,9 +509,9 @@ public class F2ApiClient
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
     /// <returns>A list of DocumentStatusInfo</returns>
-    protected static async Task<List<DocumentStatusInfo>> GetDocumentsAsync(IFlurlRequest request, CancellationToken cancellation = default)
+    protected async Task<List<DocumentStatusInfo>> GetDocumentsAsync(IFlurlRequest request, CancellationToken cancellation = default)
     {
-        var result = await request.WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+        var result = await request.WithRetry ( f => f.GetAsync( cancellation ), Retries )
             .ReceiveJson<DocumentStatusInfo[]>()
             .HandleWebApiExceptionsAsync ()
             .ConfigureAwait(false);
@@ -520,9 +525,9 @@ public class F2ApiClient
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
     /// <returns>A list of DocumentStatusInfo</returns>
-    protected static async Task<List<DocumentStatusInfo>> PostAndReceiveDocumentsAsync( IFlurlRequest request, object data, CancellationToken cancellation = default )
+    protected async Task<List<DocumentStatusInfo>> PostAndReceiveDocumentsAsync( IFlurlRequest request, object data, CancellationToken cancellation = default )
     {
-        var result = await request.WithRetry ( f => f.PostJsonAsync( data, cancellation ), DefaultRetryCount )
+        var result = await request.WithRetry ( f => f.PostJsonAsync( data, cancellation ), Retries )
             .ReceiveJson<DocumentStatusInfo[]>()
             .HandleWebApiExceptionsAsync ()
             .ConfigureAwait(false);
@@ -566,9 +571,9 @@ public class F2ApiClient
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
     /// <returns>an instance of FlowInfo</returns>
-    protected static async Task<FlowInfo> GetFlowAsync( IFlurlRequest request, CancellationToken cancellation = default )
+    protected async Task<FlowInfo> GetFlowAsync( IFlurlRequest request, CancellationToken cancellation = default )
     {
-        var result = await request.WithRetry ( f => f.GetAsync( cancellation ), DefaultRetryCount )
+        var result = await request.WithRetry ( f => f.GetAsync( cancellation ), Retries )
             .ReceiveJson<FlowInfo>()
             .HandleWebApiExceptionsAsync ()
             .ConfigureAwait(false);
