@@ -295,9 +295,9 @@ public static class EnumerableExtensions {
 			// empty chunk; allocate the full chunk right away for optimized performance; its timeout
 			// counts from here
 			if ( chunk is null ) {
+				chunk = new List<T>( chunkSize );
 				sw?.Restart();
 			}
-			chunk ??= new List<T>( chunkSize );
 
 			// add item to chunk
 			chunk.Add( item );
