@@ -106,8 +106,8 @@ public static class DateTimeExtensions
 	public static string GetRelativeText(DateTime? dt)
 	{
 		// A null dt lifts the subtraction to null, which gives an empty string. A dt later than
-		// now gives a negative span and an "in" text.
-		var ts = DateTime.UtcNow - dt?.ToUniversalTime();
+		// now gives a negative span and an "in" text. An unspecified kind is taken as UTC.
+		var ts = DateTime.UtcNow - dt.SpecifyKindIfUnspecified(DateTimeKind.Utc)?.ToUniversalTime();
 		return GetRelativeText(ts);
 	}
 

@@ -50,9 +50,10 @@ public abstract class DisposableBaseWithFinalizerCheck : IDisposableWithInfo
 	/// <summary>IDisposable implementation that calls the dispose pattern</summary>
 	public void Dispose()
 	{
-		// Captured first so the Disposed event fires only once. Dispose(true) still runs on every
-		// call, so overrides must tolerate repeats.
+		// Captured first so Dispose(true) and the Disposed event run only once.
 		var wasDisposed = IsDisposed;
+		if (wasDisposed)
+			return;
 		try
 		{
 			// Suppressed before Dispose(true), so the finalizer does not run even if Dispose(true)

@@ -422,7 +422,8 @@ public static class EnumerableExtensions {
 		// The offsets are paired so that offsetLetter + offsetDigit is '0' in both cases: 87 - 39
 		// and 55 - 7 both give 48.
 		if ( uppercase ) { offsetLetter = 'A' - 10; offsetDigit = -7; } else { offsetLetter = 'a' - 10; offsetDigit = -39; }
-		Span<char> c = stackalloc char[ bytes.Length * 2 ];
+		// Only short inputs go on the stack; a long one would overflow it.
+		Span<char> c = bytes.Length <= 512 ? stackalloc char[ bytes.Length * 2 ] : new char[ bytes.Length * 2 ];
 		int b;
 		for ( int bx = 0; bx < bytes.Length; bx++ ) {
 			b = bytes[ bx ] >> 4;
@@ -445,7 +446,8 @@ public static class EnumerableExtensions {
 
 		int offsetLetter, offsetDigit;
 		if ( uppercase ) { offsetLetter = 'A' - 10; offsetDigit = -7; } else { offsetLetter = 'a' - 10; offsetDigit = -39; }
-		Span<char> c = stackalloc char[ bytes.Length * 2 ];
+		// Only short inputs go on the stack; a long one would overflow it.
+		Span<char> c = bytes.Length <= 512 ? stackalloc char[ bytes.Length * 2 ] : new char[ bytes.Length * 2 ];
 		int b;
 		for ( int bx = 0; bx < bytes.Length; bx++ ) {
 			b = bytes[ bx ] >> 4;

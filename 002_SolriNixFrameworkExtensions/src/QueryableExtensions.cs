@@ -26,13 +26,13 @@ namespace SolriNix.FrameworkExtensions
 
 		public static IEnumerable<RangeInfo<int>> GetRanges<T>(this IQueryable<T> source, Expression<Func<T, int>> keySelector)
 		{
+			// The key is selected once per row, so a provider can translate it.
 			// Keys at zero or below are dropped and the rest sorted ascending, so the aggregator
 			// sees increasing ids and the step functions i + 1 and i - 1 decide which ids are
 			// adjacent.
-			var query = from x in source
-						where (keySelector.Compile().Invoke(x) > 0)
-						orderby keySelector.Compile().Invoke(x)
-						select keySelector.Compile().Invoke(x) into id
+			var query = from id in source.Select(keySelector)
+						where id > 0
+						orderby id
 						select new IdInfo<int> { Id = id, MissingNeighbor = 0 };
 
 			foreach (var range in query
@@ -44,10 +44,9 @@ namespace SolriNix.FrameworkExtensions
 
 		public static IEnumerable<RangeInfo<long>> GetRanges<T>(this IQueryable<T> source, Expression<Func<T, long>> keySelector)
 		{
-			var query = from x in source
-						where (keySelector.Compile().Invoke(x) > 0)
-						orderby keySelector.Compile().Invoke(x)
-						select keySelector.Compile().Invoke(x) into id
+			var query = from id in source.Select(keySelector)
+						where id > 0
+						orderby id
 						select new IdInfo<long> { Id = id, MissingNeighbor = 0 };
 
 			foreach (var range in query

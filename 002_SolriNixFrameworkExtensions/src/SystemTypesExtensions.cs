@@ -68,6 +68,8 @@ public static class SystemTypesExtensions
 		}
 
 		overflowSuffix ??= string.Empty;
+		// A limit below the suffix length keeps only that much of the suffix.
+		overflowSuffix = overflowSuffix[..Math.Min(maxChars, overflowSuffix.Length)];
 		// The result is exactly maxChars long including the suffix; e.g. "abcdefgh" with 5 gives
 		// "abc..". A null suffix cuts at maxChars with nothing appended.
 		return source[..(maxChars - overflowSuffix.Length)] + overflowSuffix;
@@ -191,10 +193,11 @@ public static class SystemTypesExtensions
 				.Replace("ü", "ue", StringComparison.InvariantCulture)
 				.Replace("ß", "ss", StringComparison.InvariantCulture)
 				: input;
-		// Escape dashes, because inside a character class they denote a range.
-		string patternString = $"[^0-9A-Za-z{replacement}{(extraAllowed is not null ? string.Join(string.Empty, extraAllowed).Replace("-", @"\-") : string.Empty)}]";
+		// Each added char is written as a \uXXXX escape, because chars like '-', ']', '\' or '^' have a
+		// meaning inside a character class.
+		string patternString = $"[^0-9A-Za-z{string.Concat((extraAllowed ?? []).Prepend(replacement).Select(c => $@"\u{(int)c:X4}"))}]";
 		// The replacement char is inside the allowed class, so existing occurrences stay; e.g. '_'
-		// with extraAllowed {'.', '-'} gives the class [^0-9A-Za-z_.\-].
+		// with extraAllowed {'.', '-'} gives the class [^0-9A-Za-z\u005F\u002E\u002D].
 		string result = Regex.Replace(umlautsFixedText, patternString, replacement.ToString(), RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace);
 		return result;
 	}

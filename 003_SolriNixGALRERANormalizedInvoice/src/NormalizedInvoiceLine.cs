@@ -47,8 +47,7 @@ public class NormalizedInvoiceLine
 
   public NormalizedInvoiceLine(decimal taxPercent, decimal priceAmount, string currencyCode = NormalizedInvoiceData.DefaultCurrencyCode)
   {
-    // Only UnitQuantity gets 1; Quantity stays 0 in this constructor, so the computed line amount
-    // is 0 until Quantity is set.
+    // One unit at the given price, so the computed line amount is the price.
     const int qty = 1;
     // Kardinalwert, Menge 
     TaxPercentValue = taxPercent;
@@ -58,6 +57,7 @@ public class NormalizedInvoiceLine
     PriceAmountCurrency = currencyCode;
     LineExtensionAmountCurrency = currencyCode;
     UnitCode = NormalizedUnitCode.C62;
+    Quantity = qty;
     UnitQuantity = qty;
   }
 

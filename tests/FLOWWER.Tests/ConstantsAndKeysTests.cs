@@ -69,6 +69,7 @@ public class ConstantsAndKeysTests
         Assert.Equal("/companies/2/exporttargets/datevxml", AppRoutes.BuildCompanyExportTargetPath(2, ExportTargetType.DatevXml));
         Assert.Equal("/goto/approvedocument/9?origin=mail", AppRoutes.BuildGotoIdPath(9, GoToIdKind.ApproveDocument, "mail"));
         Assert.Equal("list/signabledocuments/document/3", AppRoutes.BuildAllInOneListPath("signabledocuments", 3));
+        Assert.Equal("list/signabledocuments/search/a%2Fb%3F%23c", AppRoutes.BuildAllInOneListPath("signabledocuments", null, "a/b?#c"));
         Assert.Equal("/paymentmanagement/company/2/", AppRoutes.BuildPaymentManagementPath(2));
         Assert.Equal("/explorer/document/5", AppRoutes.BuildExplorerPath(5));
         Assert.Equal("/explorepaymentmanagement/company/2/document/5", AppRoutes.BuildExplorePaymentManagementPath(2, 5));

@@ -1,9 +1,12 @@
 using Flurl.Http;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.JsonPatch;
 using SolriNix.Flowwer.Basic.RestAPI.F2API;
 using SolriNix.Flowwer.Enums;
 using SolriNix.Flowwer.SDK;
 using SolriNix.Flowwer.SDK.TransportModels;
+using SolriNix.FrameworkExtensions.Xml;
 
 namespace FLOWWER.Tests;
 
@@ -31,6 +34,7 @@ public class F2ApiClientTests
         Assert.Equal(3, Assert.Single(signable).DocumentId);
         Assert.Empty(await client.GetRejectedDocumentsAsync());
         Assert.Equal(("credit-7.pdf", "Gutschriften", "Muster AG"), (status.SimpleName, status.Flow.Name, status.Company!.Name));
+        Assert.Equal("credit-7.pdf", status.Serialize().Deserialize<DocumentStatusInfo>().SimpleName);
         var missing = await Assert.ThrowsAsync<FlurlHttpException>(() => client.GetDocumentStatusAsync(99));
         Assert.Equal(404, missing.StatusCode);
         var unauthorized = await Assert.ThrowsAsync<FlurlHttpException>(() => Client(server, "wrong").GetAllDocumentsAsync(true, true));
@@ -115,6 +119,28 @@ public class F2ApiClientTests
         Assert.Equal("Missing ContentDisposition-Header!", pruned.Message);
         info.UniqueId = Guid.NewGuid();
         Assert.Equal(404, (await Assert.ThrowsAsync<FlurlHttpException>(() => client.DownloadDocumentBytesAsync(info, false))).StatusCode);
+    }
+
+    [Fact]
+    public async Task UploadRetrySendsTheWholeDocument()
+    {
+        var port = FlurlExtensionsTests.FreePort();
+        var app = WebApplication.CreateBuilder().Build();
+        app.Urls.Add($"http://localhost:{port}");
+        var sizes = new List<long>();
+        app.MapPost("/api/v1/upload/multipart", async (HttpRequest request) =>
+        {
+            sizes.Add((await request.ReadFormAsync()).Files["file"]!.Length);
+            return sizes.Count == 1 ? Results.StatusCode(503) : Results.Json(new DocumentUploadResult { ElementId = sizes[^1] });
+        });
+        await app.StartAsync();
+        var client = new F2ApiClientFactory(new F2APIOptions { DefaultProtocol = "http://", RetryCount = 1 }).CreateClient("localhost:" + port, "sample-api-token", "FLOWWER-TESTS");
+
+        var result = await client.UploadDocumentAsync(new MemoryStream(new byte[5]), "a.pdf");
+
+        await app.StopAsync();
+        Assert.Equal([5L, 5L], sizes);
+        Assert.Equal(5, result.ElementId);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using SolriNix.FrameworkExtensions.Xml;
 using SolriNix.Flowwer.Enums;
 using SolriNix.Flowwer.SDK;
 using SolriNix.Flowwer.SDK.RuleModels;
@@ -55,6 +56,7 @@ public class RuleModelTests
         Assert.True(copy.IsRequiredForApproved(nameof(DocumentField.DueDate)));
         Assert.True(copy.IsHidden(nameof(DocumentField.Bic)));
         Assert.True(copy.IsIgnoreInherited(DocumentField.Total));
+        Assert.True(set.Serialize().Deserialize<DocumentFieldRuleSet>().IsIgnoreInherited(DocumentField.Total));
         Assert.False(set.IsRequired(nameof(DocumentField.Total)));
         Assert.False(set.SetIgnoreInherited(DocumentField.Total));
         Assert.True(set.ClearIgnoreInherited(DocumentField.Total));

@@ -372,7 +372,7 @@ public static class TypedValueExtensions
     /// </summary>
     /// <param name="tv">Provides the source object.</param>
     /// <returns>Either <c>null</c> or the <see cref="ITypedValue.Value"/> property of the given instance.</returns>
-    public static int? AsInt32(this ITypedValue? tv) => (int?)tv.AsInteger();
+    public static int? AsInt32(this ITypedValue? tv) => checked((int?)tv.AsInteger());
 
     /// <summary>
     /// Gets the metadata as its corresponding object type.

@@ -42,6 +42,10 @@ public sealed class DocumentFieldRuleSet : EffectiveDocumentFieldRuleSet
     // Fills the six default rules into the V1 dictionary only; the active V2 rules stay untouched.
     SetDivergingFactoryDefaultRulesIfNotPresent();
   }
+
+  /// <summary>The data contract serializer skips initializers, so the set is made here.</summary>
+  [OnDeserializing]
+  private void OnDeserializingIgnoreInheritedFields(StreamingContext context) => IgnoreInheritedFields = new HashSet<string>();
   
   [DataMember]
   [JsonInclude]

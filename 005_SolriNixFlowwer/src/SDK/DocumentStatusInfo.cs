@@ -18,11 +18,11 @@ public class DocumentStatusInfo : IEditableDocumentPropertiesReadOnly, IEditable
 {
     /// <summary>
     /// Kept only so older clients that still read ElementId keep getting a value; it always mirrors
-    /// DocumentId and has no storage of its own.
+    /// DocumentId and has no storage of its own; the empty setter is only for the serializer.
     /// </summary>
     [DataMember]
     [Obsolete]
-    public long ElementId => DocumentId;
+    public long ElementId { get => DocumentId; private set { } }
 
     [DataMember]
     public long DocumentId { get; set; }
@@ -115,7 +115,7 @@ public class DocumentStatusInfo : IEditableDocumentPropertiesReadOnly, IEditable
     /// names. (Quite obviously) nobody ever knew this is the only constraint, when
     /// I was first envisioning this. :P</remarks>
     [DataMember]
-    public string? DatevDocumentType => DocumentType;
+    public string? DatevDocumentType { get => DocumentType; private set { } }
 
     [DataMember]
     public string? DocumentType { get; set; }

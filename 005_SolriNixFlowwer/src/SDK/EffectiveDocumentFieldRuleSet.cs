@@ -17,13 +17,21 @@ namespace SolriNix.Flowwer.SDK;
 public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
 {
   protected Dictionary<string, DocumentFieldRule> RulesToUse;
-  protected readonly Dictionary<string, DocumentFieldRule> RulesDict = new Dictionary<string, DocumentFieldRule>();
-  protected readonly Dictionary<string, DocumentFieldRule> RulesDictV2 = new Dictionary<string, DocumentFieldRule>();
+  protected Dictionary<string, DocumentFieldRule> RulesDict = new Dictionary<string, DocumentFieldRule>();
+  protected Dictionary<string, DocumentFieldRule> RulesDictV2 = new Dictionary<string, DocumentFieldRule>();
 
   [Obsolete("nur für Serializer", false)]
   public EffectiveDocumentFieldRuleSet()
   {
     RulesToUse = RulesDictV2;
+  }
+
+  /// <summary>The data contract serializer skips constructors and initializers, so the dictionaries are made here.</summary>
+  [OnDeserializing]
+  private void OnDeserializing(StreamingContext context)
+  {
+    RulesDict = new Dictionary<string, DocumentFieldRule>();
+    RulesToUse = RulesDictV2 = new Dictionary<string, DocumentFieldRule>();
   }
 
   [JsonInclude]

@@ -366,8 +366,8 @@ namespace SolriNix.Flowwer.Constants
 
                 if (!string.IsNullOrEmpty(quickSearch))
                 {
-                    // The search text is put in the path as given, without encoding.
-                    return $"{listType}/{Search}/{quickSearch}";
+                    // The search text is encoded as one path segment, so '/', '?' or '#' stay in it.
+                    return $"{listType}/{Search}/{Uri.EscapeDataString(quickSearch)}";
                 }
 
                 return listType;

@@ -56,7 +56,7 @@ public abstract class CustomFieldKeyInfo
 	public string? GetDescription(string langCode)
 	{
 		// There is no TextKey fallback here, so the result is null when no description exists.
-		return Descriptions.GetValueOrDefault(langCode)
+		return Descriptions.GetValueOrDefault(langCode).NullIfEmpty()
 		       ?? Descriptions.Values.NonNullOrEmpty().FirstOrDefault();
 	}
 }

@@ -97,9 +97,8 @@ namespace SolriNix.Flowwer.ConsoleApp
                         {
                             using var pingSender = new System.Net.NetworkInformation.Ping();
                             var pingReply = await pingSender.SendPingAsync(pingTarget);
-                            // When the reply is not a success, Address may be empty, so this line
-                            // can still throw and end up in the generic handler.
-                            logger.LogInformation("PING ({PingTarget}): {PingReplyStatus} from {PingReplyAddress} in {PingReplyRoundtripTime} ms", pingTarget, pingReply.Status, pingReply.Address.ToString(), pingReply.RoundtripTime);
+                            // When the reply is not a success, Address may be missing, so it is logged as null.
+                            logger.LogInformation("PING ({PingTarget}): {PingReplyStatus} from {PingReplyAddress} in {PingReplyRoundtripTime} ms", pingTarget, pingReply.Status, pingReply.Address?.ToString(), pingReply.RoundtripTime);
                         }
                         catch (System.Net.NetworkInformation.PingException ex)
                         {

@@ -64,12 +64,22 @@ public class CollectionTests
         Assert.Throws<ArgumentOutOfRangeException>(() => new RangeInfo<int>(5, 4));
     }
 
+    private static int keyReads;
+
+    private static int CountedKey(Row row)
+    {
+        keyReads++;
+        return row.Id;
+    }
+
     [Fact]
     public void QueryableRangesAndMissingIds()
     {
         var ids = new[] { 7, 2, 3, 0, 5, 6 }.Select(i => new Row(i, null, "")).AsQueryable();
 
         Assert.Equal([(2, 3), (5, 7)], ids.GetRanges(r => r.Id).Select(r => (r.Start, r.Stop)));
+        Assert.Equal([(2, 3), (5, 7)], ids.GetRanges(r => CountedKey(r)).Select(r => (r.Start, r.Stop)));
+        Assert.Equal(6, keyReads);
         Assert.Equal([(1, 1), (4, 4)], ids.GetMissingIDs(r => r.Id).Select(r => (r.Start, r.Stop)));
         Assert.Equal([(3L, 3L)], ids.GetMissingIDs(r => (long)r.Id - 1).Select(r => (r.Start, r.Stop)));
     }
@@ -112,6 +122,8 @@ public class CollectionTests
         Assert.Equal([3, 5], new[] { 1, 2, 3 }.SelectIntermediateRows((a, b) => a + b));
         Assert.Equal("0aff", new byte[] { 0x0a, 0xff }.ToHexString());
         Assert.Equal("0AFF", new byte[] { 0x0a, 0xff }.ToHexString(true));
+        Assert.Equal(new string('0', 4 << 20), new byte[2 << 20].ToHexString());
+        Assert.Equal(new string('0', 4 << 20), ((ReadOnlySpan<byte>)new byte[2 << 20]).ToHexString());
         Assert.Equal("even", reverse[2]);
         Assert.Equal(7, new Dictionary<string, int> { ["a"] = 7 }.GetValueOrDefaultEx("a", -1));
         Assert.Null(new Dictionary<string, int>().GetValueOrNullEx("a"));

@@ -108,7 +108,7 @@ public class LifecycleAndXmlTests
         Assert.Throws<ObjectDisposedException>(() => strict.Dispose());
         Assert.True(resource.IsDisposed);
         Assert.Equal(1, disposedEvents);
-        Assert.Equal(2, resource.DisposeCalls);
+        Assert.Equal(1, resource.DisposeCalls);
         Assert.True(((Resource)items[0]!).IsDisposed);
         Assert.Equal(1, asyncRuns);
         Assert.Null(field);

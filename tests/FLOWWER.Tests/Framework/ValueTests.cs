@@ -34,6 +34,7 @@ public class ValueTests
         Assert.Equal("before 5", DateTimeExtensions.GetRelativeText(TimeSpan.FromSeconds(5)));
         Assert.Equal(string.Format("in {0:n1}", 2.0), DateTimeExtensions.GetRelativeText(TimeSpan.FromDays(-2)));
         Assert.Equal(string.Empty, DateTimeExtensions.GetRelativeText((TimeSpan?)null));
+        Assert.Equal(string.Format("before {0:n1}", 3.0), DateTimeExtensions.GetRelativeText(DateTime.SpecifyKind(DateTime.UtcNow.AddHours(-3), DateTimeKind.Unspecified)));
         Assert.Equal(DateTimeKind.Local, new DateTime(2024, 1, 1).SpecifyKindIfUnspecified(DateTimeKind.Local).Kind);
         Assert.Equal(DateTimeKind.Utc, moment.SpecifyKindIfUnspecified(DateTimeKind.Local).Kind);
         new DateTime(2024, 1, 1).CheckUnspecifiedKind();

@@ -40,6 +40,7 @@ public class FlowwerSdkTests
         Assert.Equal("DE123", read.SupplierVATId);
         Assert.Equal(new DateTime(2024, 3, 1, 12, 0, 0, DateTimeKind.Utc), read.DueDate);
         Assert.Equal(new DateTime(2024, 2, 1, 12, 0, 0, DateTimeKind.Utc), invoice[DocumentField.ServiceDate]);
+        Assert.Null(new NormalizedFlowwerInvoice { InvoicePeriods = [] }[DocumentField.ServiceDate]);
         Assert.Equal(119.00m, read.Total);
         Assert.Equal(19.00m, invoice[DocumentField.TotalTax]);
         Assert.Equal(19.0m, invoice.TryCalculateTaxPercentFromNetGrossDifference());

@@ -51,7 +51,7 @@ public class NormalizedInvoiceTests
         Assert.Equal(3.77m, line.LineExtensionAmount);
         Assert.Equal(NormalizedUnitCode.C62, line.UnitCode);
         Assert.Equal(7m, fromTax.TaxAmount);
-        Assert.Equal(0m, fromTax.LineExtensionAmount);
+        Assert.Equal(100m, fromTax.LineExtensionAmount);
     }
 
     [Fact]

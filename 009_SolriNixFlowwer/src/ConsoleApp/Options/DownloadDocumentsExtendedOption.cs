@@ -20,9 +20,8 @@ namespace SolriNix.Flowwer.ConsoleApp.Options
                 {
                     PreferShortName = true,
                 };
-                // The appended example is built from DownloadDocumentsOption, so it prints the
-                // "download" verb and none of this verb's own options.
-                return BuildBaseExamples().Append(new Example("Download approved documents from tenant 'beispielfirma' to directory 'c:\\downloads' using username+password", unParserSettings, new DownloadDocumentsOption() { Tenant = ExampleTenant, OutputDir = @"c:\downloads", Username = ExampleUsername, Password = ExamplePassword, SetProcessed = false }));
+                // The appended example is built from this verb's options, so it prints "downloadextended" with its status filter.
+                return BuildBaseExamples().Append(new Example("Download approved documents from tenant 'beispielfirma' to directory 'c:\\downloads' using username+password", unParserSettings, new DownloadDocumentsExtendedOption() { Tenant = ExampleTenant, OutputDir = @"c:\downloads", Username = ExampleUsername, Password = ExamplePassword, SetProcessed = false, DocumentStatus = FlowwerStatus.Approved }));
             }
         }
 

@@ -246,7 +246,7 @@ public class DownloadDocumentsManager : ServiceBase
             LogLevel.Information : // Verbose should always produce logging-statements...
             LogLevel.Debug; // ... wheras non-verbose should log below the standard-ConsoleLogLevel 'Information'. 
         
-        var documentResponse = await apiClient
+        using var documentResponse = await apiClient
             .DownloadDocumentAsync(doc, option.AttachLogs, null, option.Format, cancellation).ConfigureAwait(false);
 
         if (documentResponse.StatusCode == 204)

@@ -91,13 +91,17 @@ public class F2ApiClient
     /// <param name="cancellation">special cancellation instructions</param>
     /// <param name="flowId">the FlowId for direct approval</param>
     /// <returns></returns>
-    public Task<DocumentUploadResult> UploadDocumentAsync( Stream documentData, string filename, string mediaType = "application/pdf", CancellationToken cancellation = default, int? flowId = null )
+    public async Task<DocumentUploadResult> UploadDocumentAsync( Stream documentData, string filename, string mediaType = "application/pdf", CancellationToken cancellation = default, int? flowId = null )
     {
-        return BuildRequest("upload", "multipart")
+        // Each attempt disposes the stream it sends and keeps its multipart boundary on the request,
+        // so a retry sends a fresh copy of the document under a cleared Content-Type.
+        var document = new MemoryStream();
+        await documentData.CopyToAsync( document, cancellation );
+        return await BuildRequest("upload", "multipart")
             .WithTimeout( TimeSpan.FromMinutes(20) )
-            .WithRetry ( f => f.PostMultipartAsync( mp =>
+            .WithRetry ( f => f.WithHeader( HeaderNames.ContentType, null ).PostMultipartAsync( mp =>
                                                     {
-                                                        mp.AddFile( "file", documentData, filename, mediaType );
+                                                        mp.AddFile( "file", new MemoryStream( document.ToArray() ), filename, mediaType );
 
                                                         // ReSharper disable once AccessToModifiedClosure
                                                         if( flowId.HasValue )
@@ -109,7 +113,7 @@ public class F2ApiClient
 
     public async Task<(byte[] data, string filename)> DownloadDocumentAsync( long documentId, bool withLogs, bool? withAttachments = null, string? format = null, CancellationToken cancellation = default )
     {
-        var response = await StartDownloadDocumentAsync(documentId, withLogs, withAttachments, format, null, cancellation)
+        using var response = await StartDownloadDocumentAsync(documentId, withLogs, withAttachments, format, null, cancellation)
                         .HandleWebApiExceptionsAsync();
 
         // We prepare our F2Server in the outputting-method of the Combi-File to have a correct
@@ -119,7 +123,7 @@ public class F2ApiClient
 
         var header   = System.Net.Http.Headers.ContentDispositionHeaderValue.Parse(dispositionValue);
         // ReSharper disable once RedundantSuppressNullableWarningExpression
-        var filename = header.FileName ?? throw new Exception("FileName expected in ContentDisposition-Value!");
+        var filename = header.FileNameStar ?? header.FileName?.Trim('"') ?? throw new Exception("FileName expected in ContentDisposition-Value!");
         var data     = await response.GetBytesAsync();
 
         return( data, filename );

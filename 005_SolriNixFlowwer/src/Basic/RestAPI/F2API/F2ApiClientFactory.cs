@@ -209,10 +209,12 @@ public class F2ApiClientFactory : IAsyncDisposable
             ignoreCertificateErrors ?? optionsCurrentValue.IgnoreCertificateErrors, optionsCurrentValue.RetryCount,
             afterCall);
 
-        // Clients are tracked for disposal only when the token was not logged.
+        // Clients are tracked for disposal only when the token was not logged; the factory is shared,
+        // so the list is locked.
         if (!logTokenInfo)
         {
-            createdClientsWithTempToken.Add(client);
+            lock (createdClientsWithTempToken)
+                createdClientsWithTempToken.Add(client);
         }
 
         return client;

@@ -105,7 +105,7 @@ namespace SolriNix.GALRERA.Flowwer
                                 this.Flowwer.Temp.PaidAt = valueDto;
                                 return;
                             case DocumentField.DateOfReceipt:
-                                this.Flowwer.DateOfReceipt = valueDto;
+                                D.DateOfReceipt = valueDto;
                                 return;
                             // Setting a service date from the indexer stores it as the end date
                             // and clears the start, so a later read of ServiceDate (end ?? start)
@@ -357,9 +357,8 @@ namespace SolriNix.GALRERA.Flowwer
         DateTime? IEditableDocumentPropertiesWhichNeedEditingHelp.ServiceStartDate
         {
             // A manually set date wins. Otherwise the earliest period start from the digital
-            // invoice is used. When InvoicePeriods is null this yields null, but an empty non-null
-            // list makes Min throw.
-            get => this.Flowwer.ServiceStartDate ?? this.InvoicePeriods?.Min(p => p.StartDate).Date.ToMidday();
+            // invoice is used. A null or empty InvoicePeriods list yields null.
+            get => this.Flowwer.ServiceStartDate ?? this.InvoicePeriods?.Min(p => (DateTimeOffset?)p.StartDate)?.Date.ToMidday();
             set => this.Flowwer.ServiceStartDate = value?.ToMidday();
         }
 
@@ -367,7 +366,7 @@ namespace SolriNix.GALRERA.Flowwer
         {
             // A manually set date wins. Otherwise the latest period end from the digital invoice
             // is used, with the same null and empty rules as the start date.
-            get => this.Flowwer.ServiceEndDate ?? this.InvoicePeriods?.Max(p => p.EndDate).Date.ToMidday();
+            get => this.Flowwer.ServiceEndDate ?? this.InvoicePeriods?.Max(p => (DateTimeOffset?)p.EndDate)?.Date.ToMidday();
             set => this.Flowwer.ServiceEndDate = value?.ToMidday();
         }
 
