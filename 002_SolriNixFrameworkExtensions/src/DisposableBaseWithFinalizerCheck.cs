@@ -50,9 +50,8 @@ public abstract class DisposableBaseWithFinalizerCheck : IDisposableWithInfo
 	/// <summary>IDisposable implementation that calls the dispose pattern</summary>
 	public void Dispose()
 	{
-		// Captured first so Dispose(true) and the Disposed event run only once.
-		var wasDisposed = IsDisposed;
-		if (wasDisposed)
+		// A repeated call returns here, so Dispose(true) and the Disposed event run only once.
+		if (IsDisposed)
 			return;
 		try
 		{
@@ -65,8 +64,7 @@ public abstract class DisposableBaseWithFinalizerCheck : IDisposableWithInfo
 			// Set in finally, so a throwing Dispose(true) still marks the object disposed and
 			// raises the event before the exception propagates.
 			IsDisposed = true;
-			if (!wasDisposed)
-				Disposed?.Invoke(this, EventArgs.Empty);
+			Disposed?.Invoke(this, EventArgs.Empty);
 		}
 	}
 
