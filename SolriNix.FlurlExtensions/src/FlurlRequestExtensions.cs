@@ -381,7 +381,7 @@ namespace SolriNix.FlurlExtensions
         /// Generic method to call a certain HTTP verb and validate its result.
         /// </summary>
         public static Task<IFlurlResponse> SendAndHandleWebApiExceptionsAsync(this IFlurlRequest client, HttpMethod verb, CancellationToken cancellationToken = default, HttpCompletionOption completionOption = HttpCompletionOption.ResponseContentRead) =>
-            client.SendAndHandleWebApiExceptionsAsync(verb, (HttpContent?)null, cancellationToken, completionOption);
+            client.SendAndHandleWebApiExceptionsAsync(verb, null, cancellationToken, completionOption);
 
         /// <summary>
         /// Generic method to call a certain HTTP verb and validate its result.
@@ -439,10 +439,10 @@ namespace SolriNix.FlurlExtensions
             };
 
             // best-effort attempt to estimate the transfer time: 1 min per MiB, at least 1 min, 10 min for non-seekable streams
-            var estimatedSize = Math.Max(1, data.CanSeek ? data.Length / MiB : 10.0);
+            var estimatedMinutes = Math.Max(1, data.CanSeek ? data.Length / MiB : 10.0);
 
             return await client
-                .WithTimeout(TimeSpan.FromMinutes(estimatedSize))
+                .WithTimeout(TimeSpan.FromMinutes(estimatedMinutes))
                 .AllowHttpStatus(additionalAllowedStatusCodes ?? Array.Empty<HttpStatusCode>())
                 .SendAsync(verb, sc, cancellation)
                 .HandleWebApiExceptionsAsync()
@@ -490,10 +490,10 @@ namespace SolriNix.FlurlExtensions
             };
 
             // best-effort attempt to estimate the transfer time: 30 sec plus 2 min per MiB, 10 min for an unknown length
-            var estimatedSize = knownDataLength.HasValue ? knownDataLength.Value * 2 / MiB : 9.5;
+            var estimatedMinutes = knownDataLength.HasValue ? knownDataLength.Value * 2 / MiB : 9.5;
 
             return await client
-                .WithTimeout(TimeSpan.FromMinutes(0.5 + estimatedSize))
+                .WithTimeout(TimeSpan.FromMinutes(0.5 + estimatedMinutes))
                 .AllowHttpStatus(additionalAllowedStatusCodes ?? Array.Empty<HttpStatusCode>())
                 .SendAsync(verb, httpContent, cancellation)
                 .HandleWebApiExceptionsAsync()
