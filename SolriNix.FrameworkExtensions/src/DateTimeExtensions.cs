@@ -87,10 +87,10 @@ public static class DateTimeExtensions
 				break;
 		}
 
-		var sb = isFuture ? "in {0}" : "before {0}";
+		var template = isFuture ? "in {0}" : "before {0}";
 		// Turns "{0}" into "{0:n1}" or "{0:n0}". The number is formatted with the current culture.
-		sb = sb.Replace("{0}", "{0:" + format + "}");
-		return string.Format(sb, num, keySuffix);
+		template = template.Replace("{0}", "{0:" + format + "}");
+		return string.Format(template, num, keySuffix);
 	}
 
 	/// <summary>Provides a human readable, translatable representation of a UTC DateTime relative to current DateTime.UtcNow</summary>

@@ -138,12 +138,12 @@ public static class SystemTypesExtensions
 	public static int? NullIfZeroOrNegative(this int input)
 	{
 		// Zero maps to null here, unlike NullIfNegative, where zero is kept.
-		return input <= 0 ? (int?)null : input;
+		return input <= 0 ? null : input;
 	}
 
 	public static int? NullIfNegative(this int input)
 	{
-		return input >= 0 ? input : (int?)null;
+		return input >= 0 ? input : null;
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ public static class SdkGitInfo
     /// Example:
     /// v1.8.11-29-g6ed4b4e@HEAD
     /// </summary>
-    public static readonly string TagAndBranch = ThisAssembly.Git.Tag + "@" + ThisAssembly.Git.Branch + ((ThisAssembly.Git.IsDirty) ? "\\+" : string.Empty);
+    public static readonly string TagAndBranch = ThisAssembly.Git.Tag + "@" + ThisAssembly.Git.Branch + (ThisAssembly.Git.IsDirty ? "\\+" : string.Empty);
 
     /// <summary>
     /// Example:

@@ -140,8 +140,7 @@ namespace SolriNix.FrameworkExtensions
 
 		public static IQueryable<GroupCount<TKey>> GetGroupCount<TSource, TKey>(this IQueryable<IGrouping<TKey, TSource>> source)
 		{
-			var intermediateQuery = source;
-			return intermediateQuery.Select(g1 => new GroupCount<TKey> { Key = g1.Key, Count = g1.Count() });
+			return source.Select(g => new GroupCount<TKey> { Key = g.Key, Count = g.Count() });
 		}
 
 		public static IOrderedQueryable<T> OrderBySelf<T>(this IQueryable<T> source)

@@ -18,13 +18,13 @@ public static class DictionaryExtensions
       this IEnumerable<KeyValuePair<TKey, IReadOnlyCollection<TValue>>> input,
       Func<TValue, TResultValue> keyFromValueExtractor)
     {
-        var lst = input
-          .SelectMany(kv => kv.Value, (kv, value) => new { kv, value })
-          .Select(b => new { b, newKey = keyFromValueExtractor(b.value) })
-          .Select(b => KeyValuePair.Create(b.newKey, b.b.kv.Key));
         // ToDictionary throws if two values map to the same new key, for example when one value is
         // listed under two keys.
-        return lst.ToDictionary();
+        return input
+          .SelectMany(kv => kv.Value, (kv, value) => new { kv, value })
+          .Select(entry => new { entry, newKey = keyFromValueExtractor(entry.value) })
+          .Select(keyed => KeyValuePair.Create(keyed.newKey, keyed.entry.kv.Key))
+          .ToDictionary();
     }
     public static IEnumerable<TKey> SelectKey<TKey, TValue>(this IEnumerable<KeyValuePair<TKey, TValue>> input)
     {

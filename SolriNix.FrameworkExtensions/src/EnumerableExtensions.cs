@@ -469,7 +469,7 @@ public static class EnumerableExtensions {
 
 	public static IEnumerable<GroupCount<TKey>> GetGroupCount<TSource, TKey>( this IEnumerable<IGrouping<TKey, TSource>> source ) {
 		// Count() enumerates each group.
-		return source.Select( g1 => new GroupCount<TKey> { Key = g1.Key, Count = g1.Count() } );
+		return source.Select( g => new GroupCount<TKey> { Key = g.Key, Count = g.Count() } );
 	}
 
 	#endregion GroupCount<TKey>
@@ -511,7 +511,6 @@ public static class EnumerableExtensions {
 		if ( col is not null && col.Count > 0 ) {
 			yield return new ListBasedGrouping<TKey, TCol>( key, col );
 		}
-		yield break;
 	}
 
 	#endregion

@@ -14,7 +14,7 @@ namespace SolriNix.FrameworkExtensions
 										bool           lowerCase)
 	  {
 		 // https://stackoverflow.com/questions/1344221/how-can-i-generate-random-alphanumeric-strings
-		 int start = (lowerCase ? 'a' : 'A');
+		 int start = lowerCase ? 'a' : 'A';
 		 StringBuilder builder = new StringBuilder(size);
 		 for (int i = 0; i < size; i++)
 		 {
