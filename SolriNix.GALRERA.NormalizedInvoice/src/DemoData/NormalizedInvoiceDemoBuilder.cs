@@ -9,7 +9,7 @@ public static class NormalizedInvoiceDemoBuilder {
         // All values are literals and none is recomputed from another. Totals, taxes and line
         // amounts are each set on their own. The long Notes text and the long second description
         // are meant to force wrapping. The umlauts and ß exercise non-ASCII text.
-        var g = new NormalizedInvoiceData {
+        var invoice = new NormalizedInvoiceData {
             InvoiceNo = "#12345",
             IssueDate = new DateTime(2020, 2, 29),
             PaymentTerms = new NormalizedPaymentTerms() {
@@ -152,7 +152,7 @@ public static class NormalizedInvoiceDemoBuilder {
             Notes =
                 "Note01\nNote with a long line and a lot of german umlauts like ä ö ü or the very special double s 'ß' which even a lot of native german people don't know how to use properly - maybe this line is long enough now to force an inplicit linebreak and show what would happen in a real world PDF...."
         };
-        return g;
+        return invoice;
     }
 
     public static NormalizedInvoiceAdornment BuildDemoAdornment() {

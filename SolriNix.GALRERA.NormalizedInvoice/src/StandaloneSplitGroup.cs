@@ -15,7 +15,7 @@ public class StandaloneSplitGroup : NormalizedSplit {
     private decimal? taxPercent;
 
     [DataMember]
-    public new ICollection<Guid> RelatedPositions { get; set; } = new HashSet<Guid>();
+    public ICollection<Guid> RelatedPositions { get; set; } = new HashSet<Guid>();
 
     [DataMember]
     public decimal TaxPercent {

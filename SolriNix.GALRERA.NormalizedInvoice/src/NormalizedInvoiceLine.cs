@@ -120,7 +120,7 @@ public class NormalizedInvoiceLine
   public NormalizedUnitCode? UnitCode
   {
     // An unknown or misspelt code yields null instead of throwing; matching ignores case.
-    get => UnitCodeRaw != null ? Enum.TryParse<NormalizedUnitCode>(UnitCodeRaw, true, out var r) ? r : null : null;
+    get => UnitCodeRaw != null ? Enum.TryParse<NormalizedUnitCode>(UnitCodeRaw, true, out var unitCode) ? unitCode : null : null;
     set => UnitCodeRaw = value?.ToString();
   }
 
