@@ -20,9 +20,9 @@ public static class PdfPageContentInfoExtensions
         // AllWordsOnEntirePage; otherwise iMid is -1 and the right neighbour becomes the first
         // word of the row.
         var iMid = wordsOnSameLine.IndexOf(word);
-        WordWithPosition? l = iMid < 1 ? null : wordsOnSameLine[iMid - 1];
+        WordWithPosition? leftWord = iMid < 1 ? null : wordsOnSameLine[iMid - 1];
         // The word at the end of the row has no right neighbour.
-        WordWithPosition? r = iMid == wordsOnSameLine.Count - 1 ? null : wordsOnSameLine[iMid + 1];
+        WordWithPosition? rightWord = iMid == wordsOnSameLine.Count - 1 ? null : wordsOnSameLine[iMid + 1];
         
         float wordMidX = (word.Right() - word.Left()) / 2 + word.Left();
         var wordsOnSameColumn = self.AllWordsOnEntirePage
@@ -30,10 +30,10 @@ public static class PdfPageContentInfoExtensions
             .OrderBy(w => w.Top())
             .ToList();
         var jMid = wordsOnSameColumn.IndexOf(word);
-        WordWithPosition? u = jMid < 1 ? null : wordsOnSameColumn[jMid - 1];
-        WordWithPosition? d = jMid == wordsOnSameColumn.Count - 1 ? null : wordsOnSameColumn[jMid + 1];
+        WordWithPosition? upWord = jMid < 1 ? null : wordsOnSameColumn[jMid - 1];
+        WordWithPosition? downWord = jMid == wordsOnSameColumn.Count - 1 ? null : wordsOnSameColumn[jMid + 1];
         
-        return new(l, r, u, d);
+        return new(leftWord, rightWord, upWord, downWord);
     }
 
     /// <summary>
@@ -41,13 +41,13 @@ public static class PdfPageContentInfoExtensions
     /// </summary>
     public static WordWithPosition? GetNeighborWord(this PdfPageContentInfo self, WordWithPosition word, WordNeighborDirection direction)
     {
-        var nw = self.GetNeighborWords(word);
+        var neighbors = self.GetNeighborWords(word);
         return direction switch
         {
-            WordNeighborDirection.Right => nw?.RightWord,
-            WordNeighborDirection.Down => nw?.DownWord,
-            WordNeighborDirection.Left => nw?.LeftWord,
-            WordNeighborDirection.Up => nw?.UpWord,
+            WordNeighborDirection.Right => neighbors?.RightWord,
+            WordNeighborDirection.Down => neighbors?.DownWord,
+            WordNeighborDirection.Left => neighbors?.LeftWord,
+            WordNeighborDirection.Up => neighbors?.UpWord,
             _ => throw new ArgumentOutOfRangeException(nameof(direction), direction, null)
         };
     }

@@ -29,10 +29,10 @@ public class TextBlockCollectionForDocument
 		set
 		{
 			this.pages.Clear();
-			foreach (var pi in value.EmptyIfNull())
+			foreach (var page in value.EmptyIfNull())
 			{
-				pi.BackreferenceChildren();
-				this.pages[pi.PageNo] = pi;
+				page.BackreferenceChildren();
+				this.pages[page.PageNo] = page;
 			}
 		}
 	}

@@ -25,9 +25,9 @@ public class LineWithPosition : ElementWithPosition<TextBlockWithPosition>
 	public override void BackreferenceChildren(TextBlockWithPosition parent)
 	{
 		base.BackreferenceChildren(parent);
-		foreach (var w in this.Words.OfType<WordWithPosition>().EmptyIfNull())
+		foreach (var word in this.Words.OfType<WordWithPosition>().EmptyIfNull())
 		{
-			w.BackreferenceChildren(this);
+			word.BackreferenceChildren(this);
 		}
 	}
 

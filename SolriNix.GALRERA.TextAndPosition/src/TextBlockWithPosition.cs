@@ -24,8 +24,8 @@ public class TextBlockWithPosition : ElementWithPosition<PdfPageContentInfo>
     public override void BackreferenceChildren(PdfPageContentInfo parent)
     {
         base.BackreferenceChildren(parent);
-        foreach(var l in this.Lines.EmptyIfNull())
-            l.BackreferenceChildren(this);
+        foreach(var line in this.Lines.EmptyIfNull())
+            line.BackreferenceChildren(this);
     }
 
     /// <summary>
