@@ -6,7 +6,7 @@ public class DocumentTargetState
 {
     public const string DownloadedTagXmlId = "Downloaded";
 
-    [Obsolete($"For serialization")]
+    [Obsolete("For serialization")]
     public DocumentTargetState()
     {
     }

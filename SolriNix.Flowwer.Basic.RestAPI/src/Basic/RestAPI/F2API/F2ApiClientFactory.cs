@@ -88,8 +88,7 @@ public class F2ApiClientFactory : IAsyncDisposable
         // Pingable form is only the escaped host name, with no scheme, port or path.
         if (makePingable)
         {
-            var hostNamePingable = uriBuilder.Uri.GetComponents(UriComponents.Host, UriFormat.UriEscaped);
-            return hostNamePingable;
+            return uriBuilder.Uri.GetComponents(UriComponents.Host, UriFormat.UriEscaped);
         }
 
         var defaultPort = uriBuilder.Port == 80 || uriBuilder.Port == 443;
@@ -141,7 +140,6 @@ public class F2ApiClientFactory : IAsyncDisposable
     public async Task<string> CreateTokenAsync([NotNull] string tenantNameOrDomainName, [NotNull] string username,
         [NotNull] string password, [NotNull] string agentBase, bool logTokenInfo = false)
     {
-        var options = this.options;
         // Token is requested under the "api" path, giving ".../api/v1/auth/token".
         var baseApiControllerUri = BuildBaseUri(tenantNameOrDomainName, options, true, false);
 
@@ -181,15 +179,12 @@ public class F2ApiClientFactory : IAsyncDisposable
         [NotNull] string agentBase, Guid? instanceId = null, Action<FlurlCall>? afterCall = null,
         bool? ignoreCertificateErrors = null)
     {
-        var options = this.options;
         var baseApiControllerUri = BuildBaseUri(tenantNameOrDomainName, options, true, false);
         var agentString = GetAgentString(agentBase);
 
         // A per-call certificate setting overrides the configured default only when not null.
-        var client = new F2ApiClient(baseApiControllerUri, apiToken, clientLogger, agentString, instanceId,
+        return new F2ApiClient(baseApiControllerUri, apiToken, clientLogger, agentString, instanceId,
             ignoreCertificateErrors ?? options.IgnoreCertificateErrors, options.RetryCount, afterCall);
-
-        return client;
     }
 
     public async Task<F2ApiClient> CreateClientAsync([NotNull] string tenantNameOrDomainName,
@@ -197,8 +192,7 @@ public class F2ApiClientFactory : IAsyncDisposable
         [NotNull] string password, [NotNull] string agentBase, Guid? instanceId = null, bool logTokenInfo = false,
         Action<FlurlCall>? afterCall = null, bool? ignoreCertificateErrors = null)
     {
-        var optionsCurrentValue = options;
-        var baseApiControllerUri = BuildBaseUri(tenantNameOrDomainName, optionsCurrentValue, true, false);
+        var baseApiControllerUri = BuildBaseUri(tenantNameOrDomainName, options, true, false);
         
         // Token creation happens before the client exists, so a failed token request throws and no
         // client is created or tracked.
@@ -206,7 +200,7 @@ public class F2ApiClientFactory : IAsyncDisposable
         var agentString = GetAgentString(agentBase);
 
         var client = new F2ApiClient(baseApiControllerUri, apiToken, clientLogger, agentString, instanceId,
-            ignoreCertificateErrors ?? optionsCurrentValue.IgnoreCertificateErrors, optionsCurrentValue.RetryCount,
+            ignoreCertificateErrors ?? options.IgnoreCertificateErrors, options.RetryCount,
             afterCall);
 
         // Clients are tracked for disposal only when the token was not logged; the factory is shared,

@@ -14,7 +14,7 @@ namespace SolriNix.Flowwer.SDK
   {
     [DataMember]
     [Obsolete("nicht für neuen Code nutzen, ist bald weg!")]
-    public new int ElementId
+    public int ElementId
     {
       // Alias of CompanyId: reading or writing either one changes the same value.
       get => base.CompanyId;

@@ -27,7 +27,7 @@ public class F2ApiClient
 
     private static int DefaultRetryCount = 10;
 
-    private readonly Microsoft.Extensions.Logging.ILogger logger;
+    private readonly ILogger logger;
     private readonly string      agentString;
     private readonly int?        maxRetryCount;
     private readonly Action<FlurlCall>? afterCall;
@@ -212,8 +212,8 @@ public class F2ApiClient
                            .ReceiveJson<CompanyInfo[]>()
                            .HandleWebApiExceptionsAsync ();
 
-        foreach( var i in result )
-            i.BackReferenceFlows();
+        foreach( var company in result )
+            company.BackReferenceFlows();
 
         return result;
     }
@@ -435,17 +435,17 @@ public class F2ApiClient
         return GetDocumentsAsync( request, cancellation );
     }
         
-    public Task<bool> JsonPatchDocumentAsync( long docmentId, JsonPatchDocument patch, CancellationToken cancellation = default )
+    public Task<bool> JsonPatchDocumentAsync( long documentId, JsonPatchDocument patch, CancellationToken cancellation = default )
     {
-        return BuildRequest("documents", docmentId, "jsonpatch" )
+        return BuildRequest("documents", documentId, "jsonpatch" )
               .WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), Retries )
               .ReceiveJson<bool>()
               .HandleWebApiExceptionsAsync ();
     }
 
-    public Task<bool> JsonPatchDocumentAsync<T>( long docmentId, JsonPatchDocument<T> patch, CancellationToken cancellation = default ) where T : class
+    public Task<bool> JsonPatchDocumentAsync<T>( long documentId, JsonPatchDocument<T> patch, CancellationToken cancellation = default ) where T : class
     {
-        return BuildRequest("documents", docmentId, "jsonpatch" )
+        return BuildRequest("documents", documentId, "jsonpatch" )
               .WithRetry ( f => f.PatchJsonAsync( patch, cancellation ), Retries )
               .ReceiveJson<bool>()
               .HandleWebApiExceptionsAsync ();
@@ -508,7 +508,7 @@ public class F2ApiClient
 
     #region local helpers for documents
     /// <summary>
-    /// Sends a request which is expected to return string output of DocumentStatusInfo[] and then proccess processing of each document that was received (using <see cref="ProccessReceivedDocs"/> method)
+    /// Sends a request which is expected to return string output of DocumentStatusInfo[] and then proccess processing of each document that was received (using <see cref="ProcessReceivedDocs"/> method)
     /// </summary>
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
@@ -520,11 +520,11 @@ public class F2ApiClient
             .HandleWebApiExceptionsAsync ()
             .ConfigureAwait(false);
 
-        return ProccessReceivedDocs(result);
+        return ProcessReceivedDocs(result);
     }
 
     /// <summary>
-    /// Sends a POST request with given body data and expects string output of DocumentStatusInfo[] and then proccess processing of each document that was received (using <see cref="ProccessReceivedDocs"/> method)
+    /// Sends a POST request with given body data and expects string output of DocumentStatusInfo[] and then proccess processing of each document that was received (using <see cref="ProcessReceivedDocs"/> method)
     /// </summary>
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
@@ -536,13 +536,13 @@ public class F2ApiClient
             .HandleWebApiExceptionsAsync ()
             .ConfigureAwait(false);
 
-        return ProccessReceivedDocs(result);
+        return ProcessReceivedDocs(result);
     }
 
     /// <summary>
     /// Establishes the unserializable parameters of a received <see cref="DocumentStatusInfo"/> and returns the correctly prepared list.
     /// </summary>
-    private static List<DocumentStatusInfo> ProccessReceivedDocs(DocumentStatusInfo[] docs) {
+    private static List<DocumentStatusInfo> ProcessReceivedDocs(DocumentStatusInfo[] docs) {
         var list = new List<DocumentStatusInfo>(docs.Length);
         foreach (var doc in docs)
         {
@@ -577,12 +577,10 @@ public class F2ApiClient
     /// <returns>an instance of FlowInfo</returns>
     protected async Task<FlowInfo> GetFlowAsync( IFlurlRequest request, CancellationToken cancellation = default )
     {
-        var result = await request.WithRetry ( f => f.GetAsync( cancellation ), Retries )
+        return await request.WithRetry ( f => f.GetAsync( cancellation ), Retries )
             .ReceiveJson<FlowInfo>()
             .HandleWebApiExceptionsAsync ()
             .ConfigureAwait(false);
-
-        return result;
     }
 
     #endregion
