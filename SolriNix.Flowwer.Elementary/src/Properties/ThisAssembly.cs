@@ -6,14 +6,6 @@ namespace SolriNix.Flowwer.Elementary.Properties;
 internal class ThisAssembly
 {
     /// <summary>
-    /// The empty constructors here carry no state; every value is a const, and consumers compile
-    /// its text in.
-    /// </summary>
-    public ThisAssembly()
-    {
-    }
-
-    /// <summary>
     /// Provides access to Git-related build information.
     /// </summary>
     public class Git
@@ -59,10 +51,6 @@ internal class ThisAssembly
         /// </summary>
         public const string BaseTag = "v24.1.0";
 
-        public Git()
-        {
-        }
-
         /// <summary>
         /// Provides access to Git-related build information about the base version.
         /// </summary>
@@ -80,10 +68,6 @@ internal class ThisAssembly
             /// Value of the Git.BaseVersion.Patch property.
             /// </summary>
             public const string Patch = "0";
-
-            public BaseVersion()
-            {
-            }
         }
 
         /// <summary>
@@ -115,10 +99,6 @@ internal class ThisAssembly
             /// Value of the Git.SemVer.Source property.
             /// </summary>
             public const string Source = "Tag";
-
-            public SemVer()
-            {
-            }
         }
     }
 }

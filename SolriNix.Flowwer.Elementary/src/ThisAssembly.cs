@@ -4,10 +4,6 @@
 /// </summary>
 internal class ThisAssembly
 {
-    public ThisAssembly()
-    {
-    }
-
     public static class Constants
     {
         public const string MSBuildSolutionNetCoreAppVersion = "net8.0";
