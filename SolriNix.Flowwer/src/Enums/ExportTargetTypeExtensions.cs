@@ -16,12 +16,9 @@ public static class ExportTargetTypeExtensions
     {
         return target switch
         {
-            ExportTargetType.DatevXml => true
-            ,
-            ExportTargetType.AddisonXml => true
-            ,
-            ExportTargetType.AgendaXml => false
-            ,
+            ExportTargetType.DatevXml => true,
+            ExportTargetType.AddisonXml => true,
+            ExportTargetType.AgendaXml => false,
             _ => false
         };
     }

@@ -23,20 +23,13 @@ public static class ToolLogTypeExtensions
     {
         return toolLogType switch
         {
-            ToolLogType.UserComment => true
-            ,
-            ToolLogType.DocumentApproval => true
-            ,
-            ToolLogType.DocumentStageIncreased => true
-            ,
-            ToolLogType.DocumentRejected => true
-            ,
-            ToolLogType.DocumentReactivatedAfterRejection => true
-            ,
-            ToolLogType.DocumentResetToApproved => true
-            ,
-            ToolLogType.DocumentStageDowngrade => true
-            ,
+            ToolLogType.UserComment => true,
+            ToolLogType.DocumentApproval => true,
+            ToolLogType.DocumentStageIncreased => true,
+            ToolLogType.DocumentRejected => true,
+            ToolLogType.DocumentReactivatedAfterRejection => true,
+            ToolLogType.DocumentResetToApproved => true,
+            ToolLogType.DocumentStageDowngrade => true,
             _ => false
         };
     }

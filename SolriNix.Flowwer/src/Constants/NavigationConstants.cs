@@ -129,12 +129,8 @@ namespace SolriNix.Flowwer.Constants
             public static string BuildUserManagerPath(IdentityFrameworkId userId, UserSettingsTab tab) =>
                 $"/{UserManager}/{userId}/{tab.ToString().ToLowerInvariant()}";
 
-            /// <summary>
-            /// Uses a literal "/usersettings/" rather than the UserSettings constant, so both must
-            /// change together.
-            /// </summary>
             public static string BuildUserSettingsPath(UserSettingsTab tab) =>
-                "/usersettings/" + tab.ToString().ToLowerInvariant();
+                $"/{UserSettings}/" + tab.ToString().ToLowerInvariant();
 
             public static string BuildSiteSettingsPath(SiteSettingsTab tab = SiteSettingsTab.Basics) =>
                 $"/{SiteSettings}/{tab.ToString().ToLowerInvariant()}";

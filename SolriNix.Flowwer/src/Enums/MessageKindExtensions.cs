@@ -7,8 +7,7 @@ public static class MessageKindExtensions
     /// </summary>
     public static int ExpectedRetries(this MessageKind kind)
     {
-        var messageIsInbound = kind.IsInbound();
-        return ExpectedRetries(messageIsInbound);
+        return ExpectedRetries(kind.IsInbound());
     }
 
 

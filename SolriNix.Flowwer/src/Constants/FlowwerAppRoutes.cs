@@ -32,8 +32,7 @@ public static class FlowwerAppRoutes
         public static Guid DecodeShortGuid(string shortGuid)
         {
             var bytes = Base64UrlEncoder.DecodeBytes(shortGuid);
-            var guid = new Guid(bytes);
-            return guid;
+            return new Guid(bytes);
         }
 
         static string CreateShortGuid(Guid documentUniqueId)
