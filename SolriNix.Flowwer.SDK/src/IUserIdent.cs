@@ -15,13 +15,3 @@ public interface IUserIdent : IEquatable<IUserIdent>, IReadOnlyUserKey
 		return other != null && other.UserGuid == UserGuid && other.UserId == UserId;
 	}
 }
-
-public static class VerticalPlacementExtensions
-{
-	public static VerticalPlacement GetOpposite(this VerticalPlacement placement) => placement switch
-	{
-		VerticalPlacement.Top => VerticalPlacement.Bottom,
-		VerticalPlacement.Bottom => VerticalPlacement.Top,
-		_ => throw new ArgumentOutOfRangeException(nameof(placement), placement, "Unexpected value!"),
-	};
-}

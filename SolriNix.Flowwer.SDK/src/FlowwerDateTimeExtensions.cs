@@ -42,10 +42,8 @@ public static class FlowwerDateTimeExtensions
 		// itself. Example: Monday back to the previous Friday is 3 days, minus Sunday and
 		// Saturday, giving 1.
 		DateTime current = date;
-		var i = 0;
 		do
 		{
-			i++;
 			if (current.IsWeekEnd())
 			{
 				result -= sign;
