@@ -38,7 +38,7 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
 
                 this.Logger.LogInformation("DisplayName: {DisplayName}", res.DisplayName);
 
-                return await Task.FromResult(res);
+                return res;
             });
         }
     }

@@ -70,10 +70,10 @@ namespace SolriNix.Flowwer.ConsoleApp
                 var parsingResult = parserService.Parse();
                 // Help or version output also counts as not parsed, so those requests exit with
                 // -210 as well.
-                if (parsingResult is CommandLine.NotParsed<object> notParsed)
+                if (parsingResult is CommandLine.NotParsed<object>)
                 {
                     logger.LogTrace("Parsing commandline-args failed!");
-                    return -210;
+                    return Program.ExitCodeParserError;
                 }
                 else
                 {
@@ -145,7 +145,7 @@ namespace SolriNix.Flowwer.ConsoleApp
                             // the other services report failures by throwing.
                             if (await usersService.GetStatusAsync(userInfoOption) is null)
                             {
-                                return -1;
+                                return Program.ExitCodeError;
                             }
                             break;
                         // An option type that is registered with the parser but has no case here
@@ -154,7 +154,7 @@ namespace SolriNix.Flowwer.ConsoleApp
                             logger.LogError("Unhandled option type: " + parsedValue.GetType().AssemblyQualifiedName);
                             break;
                     }
-                    return 0;
+                    return Program.ExitCodeSuccess;
                 }
             }
             catch (FlurlHttpException ex)
@@ -163,12 +163,12 @@ namespace SolriNix.Flowwer.ConsoleApp
                 // connection failure, so the status code and reason are logged as null.
                 var response = ex.Call.Response;
                 logger.LogError(ex, "Request failed (Code {HttpStatusCode}): {ReasonPhrase}", response?.StatusCode, response?.ResponseMessage?.ReasonPhrase);
-                return -222;
+                return Program.ExitCodeExceptionFlurlHttp;
             }
             catch (Exception ex)
             {
                 logger.LogError(ex, ex.Message);
-                return -250;
+                return Program.ExitCodeException;
             }
             finally
             {

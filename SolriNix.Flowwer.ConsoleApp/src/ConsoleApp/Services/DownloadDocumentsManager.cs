@@ -112,7 +112,7 @@ public class DownloadDocumentsManager : ServiceBase
                 (string, bool)? tagAndState = option.NoStateTracking switch
                 {
                     true => null,
-                    false => ("Downloaded", false)
+                    false => (DocumentTargetState.DownloadedTagXmlId, false)
                 };
 
                 if (option.NoStateTracking)
@@ -242,7 +242,7 @@ public class DownloadDocumentsManager : ServiceBase
         string targetDir, DownloadDocumentsOptionBase option, CancellationToken cancellation = default)
     {
         // ReSharper disable once SuggestVarOrType_BuiltInTypes - we want to explain the fourth state of LogLevel here...
-        LogLevel verboseOrDebugOnOption = ( option.Verbose ) ?
+        LogLevel verboseOrDebugOnOption = option.Verbose ?
             LogLevel.Information : // Verbose should always produce logging-statements...
             LogLevel.Debug; // ... wheras non-verbose should log below the standard-ConsoleLogLevel 'Information'. 
         

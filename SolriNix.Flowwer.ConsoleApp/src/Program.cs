@@ -107,7 +107,7 @@ public class Program
 
 			loggerConfiguration
 				.ReadFrom.Configuration(hostingContext.Configuration)
-				.Destructure.With<RemoveCredentialyPolicy>()
+				.Destructure.With<RemoveCredentialsPolicy>()
 				.Enrich.WithProperty("EnvironmentName", hostingContext.HostingEnvironment.EnvironmentName, false);
 		}, writeToProviders: false, preserveStaticLogger: false)
 		.ConfigureAppConfiguration((hostContext, config) =>

@@ -9,7 +9,7 @@ namespace SolriNix.Flowwer;
 /// <summary>
 /// Masks ApiToken and Password and drops Examples when CLI option objects are logged.
 /// </summary>
-public class RemoveCredentialyPolicy : IDestructuringPolicy
+public class RemoveCredentialsPolicy : IDestructuringPolicy
 {
 	public bool TryDestructure(object value, ILogEventPropertyValueFactory propertyValueFactory, [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out LogEventPropertyValue? result)
 	{

@@ -36,8 +36,7 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
             var loggerScope = this.Logger.BeginScope(scopeValues);
             try
             {
-                var result = await payload();
-                return result;
+                return await payload();
             }
             catch (FlurlHttpException ex) when (ex.Call.Response?.StatusCode == 401)
             {

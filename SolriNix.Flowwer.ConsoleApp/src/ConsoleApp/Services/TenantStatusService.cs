@@ -57,7 +57,7 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
                     }
                 }
 
-                return await Task.FromResult(res);
+                return res;
             });
         }
 
@@ -72,7 +72,7 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
             return await this.ExecuteSafeAsync(option, async () =>
             {
                 var client = await option.BuildApiClientAsync(this.ClientFactory, this.Logger, option);
-                var docState = new SDK.DocumentTargetState(("Downloaded", false), option.DocumentStatus);
+                var docState = new SDK.DocumentTargetState((SDK.DocumentTargetState.DownloadedTagXmlId, false), option.DocumentStatus);
                 // Flow id takes precedence: when both ids are given, the company id is ignored.
                 if (option.FlowwId.HasValue)
                 {
@@ -106,7 +106,7 @@ namespace SolriNix.Flowwer.ConsoleApp.Services
                     this.Logger.LogInformation("Status for {Tenant}: {DocumentCount} Document(s) with status {DocumentStatus}.", res.TenantName, res.ApprovedDocumentCount, option.DocumentStatus);
                 }
 
-                return await Task.FromResult(res);
+                return res;
             });
         }
     }
