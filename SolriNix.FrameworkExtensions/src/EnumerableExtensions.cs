@@ -47,21 +47,19 @@ public static class EnumerableExtensions {
 		if ( processor is null )
 			throw new ArgumentNullException( nameof( processor ) );
 
-		using IEnumerator<TIn> en = input.GetEnumerator();
+		using IEnumerator<TIn> enumerator = input.GetEnumerator();
 		// An input of zero or one item yields nothing. Otherwise n items yield n - 1 results, one
 		// for each consecutive pair.
-		if ( !en.MoveNext() ) {
+		if ( !enumerator.MoveNext() ) {
 			yield break;
 		}
-		TIn prev = en.Current;
+		TIn prev = enumerator.Current;
 
-		while ( en.MoveNext() ) {
-			TIn next = en.Current;
-			TOut transformedRow = processor( prev, next );
-			yield return transformedRow;
+		while ( enumerator.MoveNext() ) {
+			TIn next = enumerator.Current;
+			yield return processor( prev, next );
 			prev = next;
 		}
-		yield break;
 	}
 
 	#endregion SelectIntermediateRows
@@ -239,23 +237,23 @@ public static class EnumerableExtensions {
 			yield break;
 		}
 
-		int ctr = 0;
-		foreach ( T i in source ) {
+		int counter = 0;
+		foreach ( T item in source ) {
 			// Cancellation ends the sequence quietly without throwing. It is checked only before
 			// each item is handed out.
 			if ( cancellationToken.IsCancellationRequested )
 				yield break;
 
 			if ( callback.HasValue ) {
-				(Action<int> clb, int modulo) = callback.GetValueOrDefault();
-				// ctr is incremented before the handler runs, so it fires on the 1st,
+				(Action<int> handler, int modulo) = callback.GetValueOrDefault();
+				// counter is incremented before the handler runs, so it fires on the 1st,
 				// (modulo+1)th, ... item and receives those 1-based counts. With modulo 100 it is
 				// called with 1, 101, 201. A modulo of 0 throws DivideByZeroException.
-				if ( ctr++ % modulo == 0 )
-					clb( ctr );
+				if ( counter++ % modulo == 0 )
+					handler( counter );
 			}
 
-			yield return i;
+			yield return item;
 		}
 	}
 
@@ -604,8 +602,8 @@ public static class EnumerableExtensions {
 	#region Deconstructor
 
 	public static IEnumerable<TResult> SelectKV<TKey, TValue, TResult>( this IEnumerable<KeyValuePair<TKey, TValue>> source, Func<TKey, TValue, TResult> transform ) {
-		foreach ( var (k, v) in source ) {
-			yield return transform( k, v );
+		foreach ( var (key, value) in source ) {
+			yield return transform( key, value );
 		}
 	}
 
@@ -636,7 +634,6 @@ public static class EnumerableExtensions {
 			yield return start;
 			start = parentSelector( start );
 		}
-		yield break;
 	}
 
 	/// <summary>
@@ -752,8 +749,6 @@ public static class EnumerableExtensions {
 			// items.
 			list.Clear();
 		}
-
-		yield break;
 	}
 
 	#endregion RecursiveStuff
@@ -784,20 +779,20 @@ public static class EnumerableExtensions {
 		Func<TItem, ICollection, TLevel> levelCreator
 	) where TKey : struct {
 
-		HierarchyContext<TItem, TKey, TLevel> b;
-		b.keyExtractor = keyExtractor;
-		b.levelCreator = levelCreator;
+		HierarchyContext<TItem, TKey, TLevel> context;
+		context.keyExtractor = keyExtractor;
+		context.levelCreator = levelCreator;
 		// ToLookup accepts null keys. Items whose parent key is null therefore become the roots,
 		// reached through CreateLevel(default) below.
-		b.lookup = items.ToLookup( parentKeyExtractor );
+		context.lookup = items.ToLookup( parentKeyExtractor );
 
 		// Returns null, not an empty list, when there are no root items, including for empty
 		// input.
-		return CreateLevel( default, ref b )!;
+		return CreateLevel( default, ref context )!;
 		// The context is passed by ref so the local function captures nothing from the enclosing
 		// method.
-		List<TLevel>? CreateLevel( TKey? id, ref HierarchyContext<TItem, TKey, TLevel> b ) {
-			TItem[] childrenItems = b.lookup[ id ].ToArray();
+		List<TLevel>? CreateLevel( TKey? id, ref HierarchyContext<TItem, TKey, TLevel> context ) {
+			TItem[] childrenItems = context.lookup[ id ].ToArray();
 
 			// ✅ including id == null!!!
 			if ( !childrenItems.Any() ) {
@@ -810,10 +805,10 @@ public static class EnumerableExtensions {
 			foreach ( TItem childItem in childrenItems ) {
 				// Two items with the same key both receive the same children. Items whose parent
 				// key matches no reachable item's key are left out of the result.
-				TKey? newId = b.keyExtractor( childItem );
-				List<TLevel>? newChildren = CreateLevel( newId, ref b );
+				TKey? newId = context.keyExtractor( childItem );
+				List<TLevel>? newChildren = CreateLevel( newId, ref context );
 
-				TLevel newLevel = b.levelCreator( childItem, newChildren! );
+				TLevel newLevel = context.levelCreator( childItem, newChildren! );
 				children.Add( newLevel );
 			}
 			return children;

@@ -131,18 +131,18 @@ public static partial class RangeInfo
         {
             var value = valueSelector(item);
 
-            if (range is { } r)
+            if (range is { } openRange)
             {
                 // A value equal to the current Stop always extends the range, whatever
                 // successorCheck says. && binds tighter than ||, so a full chunk alone also closes
                 // the range.
-                if (value.CompareTo(r.Stop) != 0
-                    && !successorCheck(r.Stop, item, resultGroup)
+                if (value.CompareTo(openRange.Stop) != 0
+                    && !successorCheck(openRange.Stop, item, resultGroup)
                     || maxRangeChunkSize > 0 && currentChunkSize == maxRangeChunkSize)
                 {
                     // An empty group is handed on as null, so Items is null rather than empty. The
                     // constructor accepts null; the ! only silences the nullable warning.
-                    yield return Create(r.Start, r.Stop, (resultGroup is { Count: > 0 } ? resultGroup : null)!);
+                    yield return Create(openRange.Start, openRange.Stop, (resultGroup is { Count: > 0 } ? resultGroup : null)!);
                     range = Create(value, value);
                     currentChunkSize = 0;
                     if (resultSelector != null)
@@ -164,7 +164,7 @@ public static partial class RangeInfo
                 {
                     // Start and Stop are init-only, so a new instance is built for every
                     // extension. Only its Start and Stop are read again.
-                    range = Create(r.Start, value, resultGroup!);
+                    range = Create(openRange.Start, value, resultGroup!);
                     if (resultSelector != null)
                     {
                         var result = resultSelector(item);
