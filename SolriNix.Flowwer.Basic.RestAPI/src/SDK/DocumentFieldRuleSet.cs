@@ -58,7 +58,7 @@ public sealed class DocumentFieldRuleSet : EffectiveDocumentFieldRuleSet
   public string[] IgnoreInheritedFieldsAsString
   {
     // Serialized in place of the HashSet, which is marked JsonIgnore.
-    get => IgnoreInheritedFields.Select(field=> field.ToString()).ToArray();
+    get => IgnoreInheritedFields.ToArray();
     private set
     {
       // Values are added to the existing set, not replacing it, unless the input is null or empty.
@@ -87,12 +87,10 @@ public sealed class DocumentFieldRuleSet : EffectiveDocumentFieldRuleSet
   
   public static DocumentFieldRuleSet CreateNewV2()
   {
-    var newSet = new DocumentFieldRuleSet
+    return new DocumentFieldRuleSet
     {
       Version = CurrentVersion,
     };
-
-    return newSet;
   }
 
   /// <summary>
@@ -108,15 +106,15 @@ public sealed class DocumentFieldRuleSet : EffectiveDocumentFieldRuleSet
           // Version 0 to 1: a required field listed in IgnoreInheritedFields also becomes required
           // for Approved; if it was required exactly at Approved, the stage is cleared, since the
           // flag now covers it.
-          foreach (DocumentFieldRule document in EnumerateReadOnlyRequiredRules())
+          foreach (DocumentFieldRule rule in EnumerateReadOnlyRequiredRules())
           {
-            if (document.RequiredStage is { } requiredStage &&
-                IgnoreInheritedFields.Contains(document.Field))
+            if (rule.RequiredStage is { } requiredStage &&
+                IgnoreInheritedFields.Contains(rule.Field))
             {
-              document.RequiredForApproved = true;
+              rule.RequiredForApproved = true;
               if (requiredStage == FlowwerStatus.Approved)
               {
-                document.RequiredStage = null;
+                rule.RequiredStage = null;
               }
             }
           }

@@ -180,10 +180,10 @@ public class EffectiveDocumentFieldRuleSet : IEffectiveDocumentFieldRuleSet
   {
     RulesDict.Clear();
     
-    foreach (var field in allRules)
+    foreach (var rule in allRules)
     {
-      if(field.Field != nameof(DocumentField.DocumentType))
-        RulesDict.Add(field.Field, field);
+      if(rule.Field != nameof(DocumentField.DocumentType))
+        RulesDict.Add(rule.Field, rule);
     }
 
     // After a V1 load the six factory rules are present even when the input left them out.

@@ -112,19 +112,19 @@ namespace SolriNix.Flowwer.SDK.RuleModels
             set
             {
                 // Throws on duplicate stages in the input.
-                var valToStage = value.ToDictionary(asr => asr.Stage);
+                var newRulesByStage = value.ToDictionary(rule => rule.Stage);
                 ApprovalStageRule? prev = null;
                 // Iterates a copy since entries are replaced inside the loop.
-                foreach ((FlowwerStatus stage, ApprovalStageRule oldObj) in internalDict.ToArray())
+                foreach ((FlowwerStatus stage, ApprovalStageRule oldRule) in internalDict.ToArray())
                 {
-                    if (!valToStage.TryGetValue(stage, out var newObj))
+                    if (!newRulesByStage.TryGetValue(stage, out var newRule))
                     {
-                        newObj = oldObj;
-                        newObj.Reset();
+                        newRule = oldRule;
+                        newRule.Reset();
                     }
-                    newObj.Parent = prev;
-                    internalDict[stage] = newObj;
-                    prev = newObj;
+                    newRule.Parent = prev;
+                    internalDict[stage] = newRule;
+                    prev = newRule;
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace SolriNix.Flowwer.SDK.RuleModels
             {
                 Supervisors.Clear();
                 // A null token yields no supervisors through EmptyIfNull.
-                var users = ((JToken)value).ToObject<Dictionary<string, Guid>>();
+                var users = value.ToObject<Dictionary<string, Guid>>();
 
                 foreach (KeyValuePair<string, Guid> user in users.EmptyIfNull())
                 {
@@ -231,7 +231,7 @@ namespace SolriNix.Flowwer.SDK.RuleModels
         /// Duplicate login names throw.
         /// </summary>
         private static Dictionary<string, Guid> ToNameDictionary(IEnumerable<UserKey> users)
-            => users.ToDictionary(uk => uk.LoginName!, uk => uk.UserGuid);
+            => users.ToDictionary(user => user.LoginName!, user => user.UserGuid);
 
         private void CheckNotSealedReadOnly()
         {
