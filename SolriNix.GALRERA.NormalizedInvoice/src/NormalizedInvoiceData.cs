@@ -161,7 +161,7 @@ public class NormalizedInvoiceData
     // Charges and allowances are not included, so both totals equal the plain sum of line amounts.
     AllLinesTotalAmount = InvoiceLines?.Sum(line => line.LineExtensionAmount) ?? 0;
     TaxExclusiveAmount = InvoiceLines?.Sum(line => line.LineExtensionAmount) ?? 0;
-    TotalTaxAmount = TotalTaxes.Sum(nt => nt.TaxAmountValue);
+    TotalTaxAmount = TotalTaxes.Sum(tax => tax.TaxAmountValue);
     TaxInclusiveAmount = TaxExclusiveAmount + TotalTaxAmount;
     // Example: 119.00 inclusive with 20.00 prepaid gives 99.00 payable; a missing prepaid amount
     // counts as zero.

@@ -6,11 +6,10 @@ namespace SolriNix.GALRERA.NormalizedInvoice.Exceptions;
 [Serializable]
 public class SumMismatchException : Exception {
     /// <summary>
-    /// Only this constructor fills Details. sum1 becomes realCalculatedSum and sum2 becomes
-    /// expectedSum, so pass the calculated sum first.
+    /// Only this constructor fills Details; pass the calculated sum first.
     /// </summary>
-    public SumMismatchException(decimal sum1, decimal sum2) : this($"Sum mismatch: {sum1} <> {sum2} !") {
-        this.Details = (sum1, sum2);
+    public SumMismatchException(decimal realCalculatedSum, decimal expectedSum) : this($"Sum mismatch: {realCalculatedSum} <> {expectedSum} !") {
+        this.Details = (realCalculatedSum, expectedSum);
     }
 
     public SumMismatchException(string? message) : base(message) { }
