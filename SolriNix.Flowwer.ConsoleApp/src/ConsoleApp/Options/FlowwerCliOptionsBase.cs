@@ -64,14 +64,12 @@ namespace SolriNix.Flowwer.ConsoleApp.Options
         /// </summary>
         public virtual Dictionary<string, object> BuildScope()
         {
-            Dictionary<string, object> scope = new Dictionary<string, object>()
+            return new Dictionary<string, object>()
             {
                 {"Scope:Tenant", Tenant },
                 {"Scope:Username", Username },
                 {"Scope:ApiToken", (ApiToken?.Length ?? 0) > 0 }
             };
-
-            return scope;
         }
 
 
