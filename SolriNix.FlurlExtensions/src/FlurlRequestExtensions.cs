@@ -433,7 +433,7 @@ namespace SolriNix.FlurlExtensions
         /// </remarks>
         public static async Task<IFlurlResponse> UploadFileAsync(this IFlurlRequest client, Stream data, CancellationToken cancellation, HttpMethod verb, params HttpStatusCode[] additionalAllowedStatusCodes)
         {
-            using var sc = new StreamContent(data, 80 * 1024)
+            using var streamContent = new StreamContent(data, 80 * 1024)
             {
                 Headers = { ContentType = OctetStreamMediaTypeHeaderValue }
             };
@@ -444,7 +444,7 @@ namespace SolriNix.FlurlExtensions
             return await client
                 .WithTimeout(TimeSpan.FromMinutes(estimatedMinutes))
                 .AllowHttpStatus(additionalAllowedStatusCodes ?? Array.Empty<HttpStatusCode>())
-                .SendAsync(verb, sc, cancellation)
+                .SendAsync(verb, streamContent, cancellation)
                 .HandleWebApiExceptionsAsync()
                 .ConfigureAwait(false);
         }
