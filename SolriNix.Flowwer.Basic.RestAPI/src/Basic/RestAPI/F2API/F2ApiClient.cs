@@ -508,7 +508,7 @@ public class F2ApiClient
 
     #region local helpers for documents
     /// <summary>
-    /// Sends a request which is expected to return string output of DocumentStatusInfo[] and then proccess processing of each document that was received (using <see cref="ProcessReceivedDocs"/> method)
+    /// Sends a request which is expected to return string output of DocumentStatusInfo[] and then processes each document that was received (using <see cref="ProcessReceivedDocs"/> method)
     /// </summary>
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
@@ -524,7 +524,7 @@ public class F2ApiClient
     }
 
     /// <summary>
-    /// Sends a POST request with given body data and expects string output of DocumentStatusInfo[] and then proccess processing of each document that was received (using <see cref="ProcessReceivedDocs"/> method)
+    /// Sends a POST request with given body data and expects string output of DocumentStatusInfo[] and then processes each document that was received (using <see cref="ProcessReceivedDocs"/> method)
     /// </summary>
     /// <param name="request"></param>
     /// <param name="cancellation"></param>
